@@ -1,0 +1,113 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// エフェクトマネージャ
+/// </summary>
+public class EffectManager : SingletonMonoBehaviour<EffectManager>
+{
+
+	#region プロパティ変数
+	/// <summary>
+	/// No code shown adds entries to this list; it only has items removed.
+	/// </summary>
+	private List<EffectBase> stageElementList = null;		// 生成されたステージエレメントリスト
+
+	/// <summary>
+	/// Objects are not deactivated at once but held until Update, so callers iterating effects this
+	/// frame are not disturbed.
+	/// </summary>
+	private List<EffectBase> stageElementDestroyReserveList = null;			// 破壊するのは遅らせて最後に破壊する
+
+
+	//------
+	#endregion
+	
+	#region メソッド
+	protected override void OnAwakeInitialize()
+	{
+		Init();
+	}
+	
+	private void Init()
+	{
+		if(stageElementList == null)
+		{
+			stageElementList = new List<EffectBase>();
+		}
+		if(stageElementDestroyReserveList == null)
+		{
+			stageElementDestroyReserveList = new List<EffectBase>();
+		}
+	}
+
+
+	void Update()
+	{
+		// 削除リストにたまったら削除処理実行
+		if (stageElementDestroyReserveList.Count > 0)
+		{
+			ExecuteDestroyReserveList();
+		}
+	}
+
+
+	/// <summary>
+	/// 遅延削除リストに追加
+	/// </summary>
+	/// <param name="element"></param>
+	public void AddDestroyReserveList(EffectBase element)
+	{
+		if (element != null)
+		{
+			stageElementDestroyReserveList.Add(element);
+		}
+	}
+
+	/// <summary>
+	/// ステージエレメントゲームオブジェクトを遅延削除リストに追加
+	/// </summary>
+	/// <param name="containStageElementBaseComponent"></param>
+	public void AddDestroyReserveList(GameObject containStageElementBaseComponent)
+	{
+		if (containStageElementBaseComponent != null)
+		{
+			// A GameObject without EffectBase probably gives null, and the overload below ignores
+			// null.
+			AddDestroyReserveList(UnityUtil.GetSafeComponent<EffectBase>(containStageElementBaseComponent));
+		}
+	}
+
+	/// <summary>
+	/// 遅延削除リストの削除処理を実行する
+	/// </summary>
+	public void ExecuteDestroyReserveList()
+	{
+		// Deactivates rather than destroys; a DestroyGameObject effect would not destroy itself
+		// while inactive.
+		foreach (var element in stageElementDestroyReserveList)
+		{
+			// A reserved element destroyed before this point throws here.
+			element.gameObject.SetActive(false);
+		}
+
+		// リストから遅延破壊した配置物を削除
+		stageElementList.RemoveAll(IsContainedDestroyReserveList);
+
+		// Removes every entry, so the reserve list is always empty after each run, duplicates
+		// included.
+		stageElementDestroyReserveList.RemoveAll(IsContainedDestroyReserveList);
+	}
+
+	/// <summary>
+	/// 遅延削除リストに存在するかどうかを判別する
+	/// </summary>
+	private bool IsContainedDestroyReserveList(EffectBase element)
+	{
+		return stageElementDestroyReserveList.Contains(element);
+	}
+	
+
+	//------
+	#endregion
+}

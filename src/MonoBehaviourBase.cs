@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 共通の基底クラス.
+/// </summary>
+public abstract class MonoBehaviourBase : MonoBehaviour {
+
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// ボーナスゾーンのスタート通過時のアクションコンテナ
+/// </summary>
+public class StageElementActionContainerOnBonusStart : StageElementActionContainerAbstract{}

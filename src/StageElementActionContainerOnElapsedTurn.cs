@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// 1ターン経過時のアクションコンテナ
+/// </summary>
+public class StageElementActionContainerOnElapsedTurn : StageElementActionContainerAbstract{}

@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// ターン減算時のアクションコンテナ
+/// </summary>
+public class StageElementActionContainerOnLostRemainingTurn : StageElementActionContainerAbstract{}

@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// オブジェクトが接触したときに呼ばれるアクションコンテナ
+/// </summary>
+public class StageElementActionContainerOnTriggerDestroyLineLaser : StageElementActionContainerAbstract{}
