@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using ABPeggleAPI;
 using ZENVARIA;
-using P31.Extensions;
 
 /// <summary>
 /// Gem purchase button. Only the mock build does anything: it adds 10000 gems locally and shows a

@@ -106,6 +106,9 @@ public class GameSound
 
         CharChangePhase,
 
+        /// <summary> 星評価失敗 </summary>
+        ResultFailed,
+
 
         /// <summary>
         /// Max must stay last. SoundManager registers SE values by casting 0 up to Max - 1, so a
@@ -222,6 +225,9 @@ public class GameSound
                 
             case SE.CharChangePhase:
                 return "punch-high2";
+
+            case SE.ResultFailed:
+                return "Phrase04-1_kai";
         }
 
         return string.Empty;

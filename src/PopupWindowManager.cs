@@ -52,8 +52,8 @@ public class PopupWindowManager : SingletonMonoBehaviour<PopupWindowManager> {
 	}
 
 	// テキストのセットとポップアップ画面の起動
-	public void Show(string textStr, PopupWindowRoot.Type buttonType, int attrBit = PopupWindowRoot.ATTR_BIT_DEFAULT
-	, params PopupWindowRoot.ButtonDelegateObject[] objs)
+	public void Show(string textStr, PopupWindowRoot.Type buttonType = PopupWindowRoot.Type.Ok, int attrBit = PopupWindowRoot.ATTR_BIT_DEFAULT
+	, params PopupWindowRoot.ButtonDelegateObject[] delegates)
 	{
 		// The canvas reference is looked up lazily, so Show works even when called before any
 		// popup has been shown in this scene.
@@ -61,7 +61,7 @@ public class PopupWindowManager : SingletonMonoBehaviour<PopupWindowManager> {
 			SearchCanvasForPopup();
 		}
 
-		canvasForPopup.ShowPopupRoot(textStr, buttonType, attrBit, objs);
+		canvasForPopup.ShowPopupRoot(textStr, buttonType, attrBit, delegates);
 	}
 
 	// 入力封鎖を解く
@@ -88,9 +88,9 @@ public class PopupWindowManager : SingletonMonoBehaviour<PopupWindowManager> {
 	}
 
 	// キャンセルボタンを押したらポップアップウィンドウを閉じる処理付きでポップアップウィンドウを表示
-	public void ShowOkCancelOnCancelCloseTouchGuardPanel(string textStr, params PopupWindowRoot.ButtonDelegateObject[] objs)
+	public void ShowOkCancelOnCancelCloseTouchGuardPanel(string textStr, params PopupWindowRoot.ButtonDelegateObject[] delegates)
 	{
-		List<PopupWindowRoot.ButtonDelegateObject> btnList = new List<PopupWindowRoot.ButtonDelegateObject>(objs);
+		List<PopupWindowRoot.ButtonDelegateObject> btnList = new List<PopupWindowRoot.ButtonDelegateObject>(delegates);
 		btnList.Add(new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Cancel, closeTouchGuardPanelMethod));
 
 		PopupWindowRoot.ButtonDelegateObject[] newObjs = btnList.ToArray();

@@ -331,7 +331,7 @@ public class ResultRoot : MonoBehaviour
 
 		// クリアアニメーション
 		iTween.ScaleFrom(GameObject.Find("Canvas/ResultRoot/ResultImage"), Vector3.one * 10, 1.0f);
-		GameSound.PlaySE(isClear? GameSound.SE.ResultClear: GameSound.SE.ResultFailed);
+		GameSound.PlaySE(isClear? GameSound.SE.ResultSuccess: GameSound.SE.ResultFailed);
 
 		yield return new WaitForSeconds(1.0f);
 

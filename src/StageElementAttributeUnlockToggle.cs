@@ -14,7 +14,7 @@ public class StageElementAttributeUnlockToggle : StageElementAttributeUnlockBase
 		if( SingletonMonoBehaviour<SceneGame>.Instance.SceneState != SceneGame.STATE.BONUS ){
 			isUnlock = !isUnlock;
 
-            GameSound.SE se = isUnlock ? GameSound.SE.LightOn : GameSound.SE.LightOff;
+            GameSound.SE se = isUnlock ? GameSound.SE.LampOn : GameSound.SE.LampOff;
             GameSound.PlaySE(se);
 		}
 		return isUnlock;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENVARIA;
-using P31RestKit;
 
 /// <summary>
 /// Popup panel for a blocked stage: shows the remaining lock time, emblem progress and gem price,

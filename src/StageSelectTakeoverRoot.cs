@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using ZENVARIA;
-using P31RestKit;
 
 /// <summary>
 /// Account-transfer panel: shows the user id and the current password's expiry, and sets a new
