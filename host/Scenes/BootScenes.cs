@@ -12,6 +12,7 @@ namespace Host
 			Engine.RegisterScene("TitleScene", TitleScene);
 			Engine.RegisterPrefab("Prefabs/System/CanvasForPopup", CanvasForPopup);
 			Engine.RegisterPrefab("Prefabs/System/CanvasForLoading", CanvasForLoading);
+			Engine.RegisterPrefab("Prefabs/System/MasterStageInfoAccessor", () => Ui.Go("MasterStageInfoAccessor").With<MasterStageInfoAccessor>().gameObject);
 		}
 
 		/// <summary>The first scene: the start script and the managers that live across scenes.</summary>

@@ -6,6 +6,10 @@ namespace Host
 		public static void Register()
 		{
 			BootScenes.Register();
+			TitleFlowScenes.Register();
+			StageSelectScenes.Register();
+			ShopScenes.Register();
+			StageScenes.Register();
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,9 +16,31 @@ namespace Game.Tests
 	{
 		public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+		/// <summary>The player's account on the server stand-in, once there is one (AtStageSelect).</summary>
+		public User User;
+
+		static Microsoft.AspNetCore.Builder.WebApplication server;
+
+		/// <summary>The server stand-in, started once on a free loopback port, with settings.json's values and the real clock again.</summary>
+		public static UserStore Server
+		{
+			get
+			{
+				if (server == null) server = GameServerApp.Start(0);
+				Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + GameServerApp.Port);
+				return GameServerApp.Store;
+			}
+		}
+
 		public Play()
 		{
 			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir);
+			if (server != null)
+				lock (Server)
+				{
+					Server.Settings = GameServer.Settings.Load();
+					Server.Clock = () => DateTimeOffset.Now;
+				}
 			Engine.Reset();
 			foreach (Type t in typeof(InfoManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
 			{
@@ -30,6 +53,34 @@ namespace Game.Tests
 		{
 			Host.Game.Boot();
 			return this;
+		}
+
+		/// <summary>
+		/// A player who has an account (made on the server, changed by setup) and has finished the
+		/// tutorial: the title's Start logs in and the stage list arrives.
+		/// </summary>
+		public Play AtStageSelect(Action<User> setup = null)
+		{
+			lock (Server)
+			{
+				User = Server.NewUser();
+				setup?.Invoke(User);
+			}
+			SaveData.SaveBasic(new System.Collections.Generic.Dictionary<string, object> {
+				{ "UserUniqueId", User.Uuid }, { "UserDisplayId", User.UserId }, { "UserUseItemStageId", 1 },
+				{ "UserUseItemCountFlameBullet", 0 }, { "UserUseItemCountDynamite", 0 }, { "UserTutorialEnd", "1" } }, SaveData.Type.User);
+			Boot();
+			Run("wait 2", "tap StartButton");
+			Until(() => Scene == "StageSelectScene", 10);
+			Run("wait 4");
+			return this;
+		}
+
+		/// <summary>Lets game time pass until the condition holds (or the seconds run out).</summary>
+		public bool Until(Func<bool> condition, float seconds)
+		{
+			for (float t = 0; t < seconds && !condition(); t += Engine.FrameTime) Engine.Step();
+			return condition();
 		}
 
 		/// <summary>Runs the commands; returns what they printed (a refused tap says so).</summary>
