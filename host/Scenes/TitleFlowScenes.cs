@@ -6,7 +6,7 @@ namespace Host
 	/// <summary>AccountTakeoverScene, AdvScene and TutorialScene.</summary>
 	public static class TitleFlowScenes
 	{
-		public const int TutorialPages = 4;
+		const int TutorialPages = 4;
 
 		public static void Register()
 		{
