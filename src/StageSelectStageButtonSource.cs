@@ -16,20 +16,18 @@ public class StageSelectStageButtonSource : MonoBehaviour
 
         // A waiting stage that is not unlocked opens the unlock screen instead of character
         // select.
-        if (IsWait())
+        if (IsClickable() && IsWait())
         {
             if (IsUnlock())
                 StartCoroutine(OpenCharacterSelectRoot());
             else
                 GameObject.Find("Canvas").transform.FindChild("StageUnlockRoot").gameObject.SetActive(true);
         }
-        else
+        else if (IsClickable())
         {
             StartCoroutine(OpenCharacterSelectRoot());
         }
 
-        // The sound follows clickability only; the branch above runs even for stages that cannot
-        // be clicked.
         if (IsClickable()) SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(GameSound.GetAudioClipName(GameSound.SE.Tap));
         else SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(GameSound.GetAudioClipName(GameSound.SE.Cancel));
     }
