@@ -15,6 +15,9 @@ namespace Host
 	/// </summary>
 	public static class Game
 	{
+		/// <summary>The full-screen panel a touch went down on: it gets the pointer up at release, as the event system sends it.</summary>
+		static GameObject pressed;
+
 		public static void Boot()
 		{
 			Engine.Reset();
@@ -39,9 +42,19 @@ namespace Host
 					field.GetComponent<InputField>().text = args.Length > 1 ? args[1] : "";
 					Engine.Step();
 					return "";
-				case "touch": Input.Press(Point(rest)); Engine.Step(); return "";
+				case "touch":
+					Input.Press(Point(rest));
+					pressed = DrawOrder().LastOrDefault(g => g.GetComponent<Blocker>() != null);
+					if (pressed != null) ExecuteEvents.Send<IPointerDownHandler>(pressed, (h, d) => h.OnPointerDown(d), new PointerEventData { position = Input.mousePosition });
+					Engine.Step();
+					return "";
 				case "drag": Input.Move(Point(rest)); Engine.Step(); return "";
-				case "release": Input.Release(); Engine.Step(); return "";
+				case "release":
+					Input.Release();
+					if (pressed != null) ExecuteEvents.Send<IPointerUpHandler>(pressed, (h, d) => h.OnPointerUp(d), new PointerEventData { position = Input.mousePosition });
+					pressed = null;
+					Engine.Step();
+					return "";
 				case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return "";
 				case "show": return Show();
 				default: return "unknown command: " + words[0];

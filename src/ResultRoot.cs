@@ -240,7 +240,7 @@ public class ResultRoot : MonoBehaviour
 						(ZENVARIA.ResponseData rd) =>
 						{
 							if(rd.IsSuccess()) {
-								SingletonMonoBehaviour<SceneGame>.Instance.UseFlameBulletCount = 0;
+								SingletonMonoBehaviour<SceneGame>.Instance.UseDynamiteCount = 0;
 
 								// 使用したアイテムの数を記録
 								LoadResult lr = SaveData.LoadFileKey(SaveData.Type.User, "UserUseItemCountDynamite");
@@ -325,12 +325,12 @@ public class ResultRoot : MonoBehaviour
 
 		// クリア演出
 		// 画像変更
-		UnityUtil.ChangeUiImageSourceImage(GameObject.Find("Canvas/ResultRoot/ResultImage"), isClear ? this.resultImageClear : this.resultImageFailed);
+		UnityUtil.ChangeUiImageSourceImage(transform.FindChild("ResultImage").gameObject, isClear ? this.resultImageClear : this.resultImageFailed);
 		// 画像表示
-		GameObject.Find("Canvas/ResultRoot/ResultImage").SetActive(true);
+		transform.FindChild("ResultImage").gameObject.SetActive(true);
 
 		// クリアアニメーション
-		iTween.ScaleFrom(GameObject.Find("Canvas/ResultRoot/ResultImage"), Vector3.one * 10, 1.0f);
+		iTween.ScaleFrom(transform.FindChild("ResultImage").gameObject, Vector3.one * 10, 1.0f);
 		GameSound.PlaySE(isClear? GameSound.SE.ResultSuccess: GameSound.SE.ResultFailed);
 
 		yield return new WaitForSeconds(1.0f);
@@ -344,13 +344,13 @@ public class ResultRoot : MonoBehaviour
 		// トロフィー演出
 		if(isClear) {
 			if(SingletonMonoBehaviour<SceneGame>.Instance.IsGetGolTrophy) {
-				GameObject.Find("Canvas/ResultRoot/TrophyGoldImage").SetActive(true);
+				transform.FindChild("TrophyGoldImage").gameObject.SetActive(true);
 			}
 			if(SingletonMonoBehaviour<SceneGame>.Instance.IsGetSilTrophy) {
-				GameObject.Find("Canvas/ResultRoot/TrophySilverImage").SetActive(true);
+				transform.FindChild("TrophySilverImage").gameObject.SetActive(true);
 			}
 			if(SingletonMonoBehaviour<SceneGame>.Instance.IsGetBroTrophy) {
-				GameObject.Find("Canvas/ResultRoot/TrophyBronzeImage").SetActive(true);
+				transform.FindChild("TrophyBronzeImage").gameObject.SetActive(true);
 			}
 
 			if(	SingletonMonoBehaviour<SceneGame>.Instance.IsGetGolTrophy ||
@@ -363,8 +363,8 @@ public class ResultRoot : MonoBehaviour
 		}
 
 		// Retry and stage select buttons appear only once the whole effect has finished.
-		GameObject.Find("Canvas/ResultRoot/OneMoreSameStageButton").SetActive(true);
-		GameObject.Find("Canvas/ResultRoot/GoStageSelectButton").SetActive(true);
+		transform.FindChild("OneMoreSameStageButton").gameObject.SetActive(true);
+		transform.FindChild("GoStageSelectButton").gameObject.SetActive(true);
 
 		// リザルト広告の設定
 		if(isShowResultAd) {

@@ -31,7 +31,7 @@ public class ScoreBarImage : MonoBehaviour
 		iTween.ValueTo( gameObject, iTween.Hash( "from", 0, "to", 100, "time", time, "easetype", iTween.EaseType.linear, "onUpdate", "UpdateScoreBarDisplay" ) );
 	}
 
-	private void UpdateScoreBarDisplay( int percentage )
+	private void UpdateScoreBarDisplay( float percentage )
 	{
 		float ratio = percentage / 100f;
 		float width = ratio * resultWidth;

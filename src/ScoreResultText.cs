@@ -25,8 +25,8 @@ public class ScoreResultText : MonoBehaviour {
 		iTween.ValueTo( gameObject, iTween.Hash( "from", 0, "to", resultScore, "time", time, "easetype", iTween.EaseType.easeInCubic, "onUpdate", "UpdateScoreDisplay" ) );
 	}
 
-	private void UpdateScoreDisplay( int newScore ) {
-		this.currentDisplayScore = newScore;
+	private void UpdateScoreDisplay( float newScore ) {
+		this.currentDisplayScore = (int)newScore;
 		// uiText is set in Start, so a call before Start has run throws here.
 		this.uiText.text = this.currentDisplayScore.ToString();
 	}

@@ -138,6 +138,7 @@ namespace UnityEngine
 		{
 			GameObject prefab = Engine.LoadPrefab(path);
 			if (prefab != null) return prefab;
+			if (Engine.LoadAsset(path) is Object registered) return registered;
 			if (type == null) type = TypeOfPath(path);
 			if (type == null || type == typeof(GameObject) || !typeof(Object).IsAssignableFrom(type))
 			{

@@ -22,6 +22,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, (int index, Action build)> scenes = new Dictionary<string, (int, Action)>();
 		static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		static readonly List<(string name, bool additive)> pendingLoads = new List<(string, bool)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
 		static int loading, buildingAsset, sceneCounter;
@@ -35,6 +36,9 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { scenes[name] = (scenes.Count, build); }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
 		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
+		/// <summary>An asset other than a prefab that Resources.Load gives by path (data the game needs, such as a physics material's values).</summary>
+		public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
+		internal static Object LoadAsset(string path) { return assets.TryGetValue(path, out Object asset) ? asset : null; }
 
 		/// <summary>Destroys every object and forgets the frame state, so that a new run starts clean.</summary>
 		public static void Reset()
