@@ -37,8 +37,8 @@ namespace Host
 					break;
 				case StageType.Lamp:
 					Lamp(new Vector2(0.3f, 2));
-					Lamp(new Vector2(-2.5f, -0.5f));
-					Lamp(new Vector2(2.5f, -0.5f));
+					Lamp(new Vector2(-2.5f, -5.5f));
+					Lamp(new Vector2(2.5f, -5.5f));
 					break;
 				case StageType.Capsule:
 					Block(new Vector2(0.5f, -3.2f), new Vector2(2.4f, 0.3f));

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Action = StageElementActionType;
@@ -44,10 +43,10 @@ namespace Host
 			Engine.RegisterPrefab("StageCommon/BulletFlameEffect", () => Ui.Go("BulletFlameEffect").With<TracePositionInGlobal>().gameObject);
 			Engine.RegisterPrefab("StageCommon/GhostBullet", () => Scaled(Ui.Go("GhostBullet").With<GhostBullet>().gameObject, 0.5f).With<SpriteRenderer>().gameObject);
 			Engine.RegisterPrefab("StageCommon/ScoreEffectText", () => Effect("ScoreEffectText").With<TextMesh>().gameObject.With<ScoreEffectText>().gameObject);
-			Engine.RegisterPrefab("StageCommon/BonusBlank", () => Bonus("BonusBlank", null, Score.Type.NotSet));
-			Engine.RegisterPrefab("StageCommon/BonusGold", () => Bonus("BonusGold", StageElementAttributeBonusTrophy.Type.Gold, Score.Type.TrophyGold));
-			Engine.RegisterPrefab("StageCommon/BonusSilver", () => Bonus("BonusSilver", StageElementAttributeBonusTrophy.Type.Silver, Score.Type.TrophySilver));
-			Engine.RegisterPrefab("StageCommon/BonusBronze", () => Bonus("BonusBronze", StageElementAttributeBonusTrophy.Type.Bronze, Score.Type.TrophyBronze));
+			Engine.RegisterPrefab("StageCommon/BonusBlank", () => BonusSlot("BonusBlank").Actions<StageElementActionContainerOnTriggerBullet>(Action.KillBullet));
+			Engine.RegisterPrefab("StageCommon/BonusGold", () => BonusTrophy("BonusGold", StageElementAttributeBonusTrophy.Type.Gold, Score.Type.TrophyGold));
+			Engine.RegisterPrefab("StageCommon/BonusSilver", () => BonusTrophy("BonusSilver", StageElementAttributeBonusTrophy.Type.Silver, Score.Type.TrophySilver));
+			Engine.RegisterPrefab("StageCommon/BonusBronze", () => BonusTrophy("BonusBronze", StageElementAttributeBonusTrophy.Type.Bronze, Score.Type.TrophyBronze));
 		}
 
 		static GameObject Prefab(string name) { return Engine.LoadPrefab("StageCommon/" + name); }
@@ -74,12 +73,17 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A bonus slot: a ball that falls in gets its trophy and score, and goes.</summary>
-		static GameObject Bonus(string name, StageElementAttributeBonusTrophy.Type? trophy, Score.Type score)
+		/// <summary>A slot of the bonus game: a ball falling in goes.</summary>
+		static GameObject BonusSlot(string name)
 		{
-			GameObject go = StageElements.Element<BoxCollider2D>(name, Vector2.zero, b => { b.isTrigger = true; b.size = new Vector2(2.4f, 0.5f); });
-			if (trophy == null) return go.Actions<StageElementActionContainerOnTriggerBullet>(Action.KillBullet);
-			go.With<StageElementAttributeBonusTrophy>(t => t.trophyType = trophy.Value);
+			return StageElements.Element<BoxCollider2D>(name, Vector2.zero, b => { b.isTrigger = true; b.size = new Vector2(2.4f, 0.5f); });
+		}
+
+		/// <summary>A slot with a trophy: the ball gets the trophy and its score.</summary>
+		static GameObject BonusTrophy(string name, StageElementAttributeBonusTrophy.Type trophy, Score.Type score)
+		{
+			GameObject go = BonusSlot(name);
+			go.With<StageElementAttributeBonusTrophy>(t => t.trophyType = trophy);
 			go.AddComponent<StageElementAttributeBonusScore>();
 			return go.Scores((Score.When.AttributeBonusScore, score)).Actions<StageElementActionContainerOnTriggerBullet>(Action.GetBonusTrophy, Action.AddBonusScore, Action.KillBullet);
 		}

@@ -13,12 +13,13 @@ namespace UnityEngine
 {
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
+		static readonly Vector2 Gravity = new Vector2(0, -9.81f);
 		/// <summary>Closing speeds below this do not bounce (Box2D's rule), so a ball comes to rest.</summary>
-		public static float velocityThreshold = 1f;
+		const float VelocityThreshold = 1f;
 		const float Skin = 0.01f;
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>(), triggering = new HashSet<(Collider2D, Collider2D)>();
 
+#pragma warning disable CA2255 // the engine's own module hooks its physics into the fixed step
 		[ModuleInitializer]
 		internal static void Hook() { Engine.FixedStep += Step; }
 
@@ -30,7 +31,7 @@ namespace UnityEngine
 			{
 				Transform t = rb.transform;
 				if (rb.isKinematic) { t.position += (Vector3)(rb.velocity * dt); continue; }
-				rb.velocity += gravity * rb.gravityScale * dt;
+				rb.velocity += Gravity * rb.gravityScale * dt;
 				List<CircleCollider2D> balls = all.OfType<CircleCollider2D>().Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
 				float step = balls.Count > 0 ? balls.Min(Radius) * 0.4f : 1f;
 				int n = Math.Min(200, Math.Max(1, (int)Math.Ceiling(rb.velocity.magnitude * dt / step)));
@@ -52,7 +53,7 @@ namespace UnityEngine
 							if (pushed) orb.transform.position -= (Vector3)(normal * (depth * om / (im + om)));
 							float vn = Vector2.Dot(relative, normal);
 							if (vn >= 0) continue;
-							float e = -vn < velocityThreshold ? 0f : Math.Max(Bounciness(ball), Bounciness(other));
+							float e = -vn < VelocityThreshold ? 0f : Math.Max(Bounciness(ball), Bounciness(other));
 							Vector2 j = normal * (-(1 + e) * vn / (im + om));
 							rb.velocity += j * im;
 							if (pushed) orb.velocity -= j * om;
