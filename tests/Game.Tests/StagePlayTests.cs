@@ -9,20 +9,18 @@ namespace Game.Tests
 	public class StagePlayTests
 	{
 		/// <summary>
-		/// What the stage select's Go button does once the player has chosen: the stage, the
-		/// character and the items go into SceneStrideData, game/start reports the start, then
-		/// StageCommon loads; the stage is ready when its fade-in is over.
+		/// From stage select: the stage's button, the character (else the stage's own), the items, Go
+		/// (game/start), then StageCommon (after the story before the stage, skipped, when there is
+		/// one); the stage is ready when its fade-in is over.
 		/// </summary>
-		static void GoStage(Play p, int stage, CharacterData.Id chara = CharacterData.Id.Yuri, bool items = false)
+		static void GoStage(Play p, int stage, CharacterData.Id? chara = null, bool items = false)
 		{
-			SceneStrideData data = GameObject.Find("SceneStrideData").GetComponent<SceneStrideData>();
-			data.StageNumber = stage;
-			data.CharaData.Initialize(chara);
-			data.UseBulletPlus = data.UseSkillPlus = data.UseTrophyPlus = items;
-			bool started = false;
-			ABPeggleAPI.ABPeggleAPI_Game.Start(data, stage, chara, items, items, items, rd => started = rd.IsSuccess());
-			Assert.True(p.Until(() => started, 5));
-			UnityEngine.SceneManagement.SceneManager.LoadScene("StageCommon");
+			while (p.Find("Canvas/NewsRoot") != null) p.Run("tap Canvas/NewsRoot/CloseButton", "wait 0.1");
+			p.Run("tap " + stage, "wait 1.5");
+			if (chara != null) p.Run("tap CharacterButton", "tap " + chara);
+			if (items) p.Run("tap BulletPlusToggle", "tap SkillPlusToggle", "tap TrophyPlusToggle");
+			p.Run("tap GoStageButton");
+			Assert.True(p.Until(() => { if (p.Scene == "AdvScene") p.Run("tap SkipButton"); return p.Scene == "StageCommon"; }, 20));
 			p.Run("wait 2.5");
 		}
 
@@ -40,7 +38,7 @@ namespace Game.Tests
 		{
 			using (Play p = new Play())
 			{
-				p.AtStageSelect();
+				p.AtStageSelect(u => u.UnlockedCharacters.Add((int)CharacterData.Id.Kanade));
 				GoStage(p, 1, CharacterData.Id.Kanade);
 
 				Assert.Equal("StageCommon", p.Scene);
@@ -120,7 +118,7 @@ namespace Game.Tests
 		{
 			using (Play p = new Play())
 			{
-				p.AtStageSelect();
+				p.AtStageSelect(u => u.UnlockedCharacters.Add((int)CharacterData.Id.Nyuri));
 				GoStage(p, 1, CharacterData.Id.Nyuri);
 				for (int i = 0; i < 20 && p.Find("Canvas/FailedRoot") == null; i++) Shoot(p);
 				p.Run("wait 2.5");
@@ -179,7 +177,6 @@ namespace Game.Tests
 			using (Play p = new Play())
 			{
 				p.AtStageSelect(u => u.NextStageIdx = 3);
-				if (!Engine.HasScene("AdvScene")) Engine.RegisterScene("AdvScene", () => { });
 				GoStage(p, 3);
 				Shoot(p);
 				Assert.True(p.Until(() => p.Find("Canvas/ResultRoot/GoStageSelectButton") != null, 30));
@@ -226,7 +223,7 @@ namespace Game.Tests
 		{
 			using (Play p = new Play())
 			{
-				p.AtStageSelect();
+				p.AtStageSelect(u => u.UnlockedCharacters.Add((int)CharacterData.Id.Nyuri));
 				GoStage(p, 1, CharacterData.Id.Nyuri, items: true);
 
 				Assert.Equal("10", p.Text("Canvas/InfoRoot/BulletRestCountText"));
@@ -270,7 +267,7 @@ namespace Game.Tests
 				Assert.True(p.Until(() => p.Find("Canvas/ResultRoot/GoStageSelectButton") != null, 20));
 
 				Assert.Equal("ResultFailed", Image(p, "Canvas/ResultRoot/ResultImage").sprite.name);
-				Assert.Equal("Yuri_failed", Image(p, "Canvas/ResultRoot/CharacterImage").sprite.name);
+				Assert.Equal("Otonashi_failed", Image(p, "Canvas/ResultRoot/CharacterImage").sprite.name);
 				Assert.Equal(0, game.UseFlameBulletCount);
 				Assert.Equal(0, game.UseDynamiteCount);
 				lock (Play.Server)

@@ -21,12 +21,6 @@ namespace Game.Tests
 			return new Play().AtStageSelect(u => { Play.Server.Settings.Information.Clear(); setup?.Invoke(u); });
 		}
 
-		/// <summary>A scene of another part that only has to load here: an empty one until that part builds it.</summary>
-		static void Stand(string scene)
-		{
-			if (!Engine.HasScene(scene)) Engine.RegisterScene(scene, () => { });
-		}
-
 		static string Popup(Play p) { return p.Text("MainText"); }
 		static string Sprite(Play p, string path) { return p.Find(path).GetComponent<Image>().sprite.name; }
 		static Color Tint(Play p, string path) { return p.Find(path).GetComponent<Image>().color; }
@@ -223,7 +217,6 @@ namespace Game.Tests
 		{
 			using (Play p = AtSelect(u => u.Stage(1).Clear = true))
 			{
-				Stand("StageCommon");
 				p.Run("tap 1", "wait 1.5", "tap CharacterButton", "tap Hinata", "tap BulletPlusToggle", "tap GoStageButton", "wait 1.5");
 
 				Assert.Equal("StageCommon", p.Scene);
@@ -239,7 +232,6 @@ namespace Game.Tests
 		{
 			using (Play p = AtSelect(u => { Play.Server.SetHearts(u, 0); u.NextStageIdx = 2; }))
 			{
-				Stand("AdvScene");
 				p.Run("tap 2", "wait 1.5", "tap GoStageButton", "wait 1.5");
 				Assert.Equal("ハートが足りません。", Popup(p));
 				p.Run("tap ButtonC");
@@ -412,7 +404,6 @@ namespace Game.Tests
 		{
 			using (Play p = AtSelect(u => u.NextStageIdx = 4))
 			{
-				Stand("AdvScene");
 				p.Run("tap MenuButton", "tap AdvSelectButton", "wait 3");
 				Assert.Equal("AdvSelectScene", p.Scene);
 				Assert.Equal(new[] { "Chapter0", "Chapter1", "Chapter2" }, Regex.Matches(p.Run("show"), @"<(Chapter\d+)>").Select(m => m.Groups[1].Value));
