@@ -86,6 +86,7 @@ namespace Host
 			GameObject bar = canvas.Rect("MenuBarRoot");
 			bar.AddComponent<StageSelectMenuBarRoot>();
 			Add<Text>(bar, "HeartCountText", "HeartCureRestTimeText", "GemCountText");
+			GenericOpenButton gemShop = bar.Button<GenericOpenButton>("GemShopButton");
 			bar.Button<StageSelectHeartChargeButton>("HeartChargeButton");
 			bar.Button<StageSelectHeartChargeAdButton>("HeartChargeAdButton");
 			bar.Button<StageSelectMenuButton>("MenuButton", set: b => b.targetGameObject = menu);
@@ -114,6 +115,7 @@ namespace Host
 			menu.Button<StageSelectCustomBGMButton>("CustomBGMButton", set: b => b.targetGameObject = bgm);
 			menu.Button<GenericOpenButton>("TakeoverButton", set: b => b.openTarget = takeover);
 			menu.Button<GoAdvSelectButton>("AdvSelectButton");
+			GenericOpenButton itemShop = menu.Button<GenericOpenButton>("ItemShopButton");
 			Wired<OnClickOpenTarget>(menu, "OtherButton", "OnClick", b => b.target = other);
 			menu.Button<StageSelectTitleButton>("TitleButton");
 			menu.Button<GenericCloseButton>("CloseButton", set: b => b.closeTarget = menu);
@@ -139,7 +141,8 @@ namespace Host
 			unlockCharacter.openTarget = characterUnlock;
 
 			GameObject buyItemList = ShopScenes.BuyItemListRoot(canvas);
-			ShopScenes.BuyGemListRoot(canvas);
+			gemShop.openTarget = ShopScenes.BuyGemListRoot(canvas);
+			itemShop.openTarget = buyItemList;
 			foreach (ItemToggle item in items) item.buyItemListRootGameObject = buyItemList;
 
 			GameObject news = canvas.Panel("NewsRoot", false);

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ShopTests
+	{
+		const string Sku = "jp.co.product.casual.abdd.gem";
+		const string Node = "Canvas/BuyItemListRoot/BuyItemListScrollView/Content/BuyItemListNodeSource(Clone)/";
+
+		static Play AtSelect(Action<User> setup = null)
+		{
+			return new Play().AtStageSelect(u => { Play.Server.Settings.Information.Clear(); setup?.Invoke(u); });
+		}
+
+		static string Popup(Play p) { return p.Text("MainText"); }
+		static long Gems(Play p) { lock (Play.Server) return p.User.Gems; }
+		static Dictionary<string, object> Record() { return SaveData.LoadFile(SaveData.Type.PurchaseGooglePlay).data; }
+
+		/// <summary>Runs the player's commands with the store taking payment.</summary>
+		static void Paying(Action run)
+		{
+			GoogleIAB.SetPaidForTest(true);
+			try { run(); } finally { GoogleIAB.SetPaidForTest(false); }
+		}
+
+		[Fact]
+		public void GemsComeOnlyFromAPaidPurchaseAfterConsentAskedOnce()
+		{
+			using (Play p = AtSelect())
+			{
+				p.Run("tap GemShopButton", "wait 0.5");
+				Assert.Equal("あなたは、未成年者や成年被後見人ですか？", Popup(p));
+				p.Run("tap ButtonL", "wait 0.5");
+				Assert.Equal("¥650", p.Text("Canvas/BuyGemListRoot/BuyGemPriceButtonRoot/Buy65Button/Text"));
+				p.Run("tap Buy65Button", "wait 0.5");
+				Assert.Equal("アプリ内購入に失敗しました。", Popup(p));
+				Assert.Equal(50, Gems(p));
+
+				p.Run("tap ButtonC", "tap Canvas/BuyGemListRoot/CloseButton", "tap GemShopButton", "wait 0.5");
+				Assert.Null(p.Find("PopupWindow"));
+				Paying(() => p.Run("tap Buy65Button", "wait 0.5"));
+				Assert.Equal("購入に成功しました。", Popup(p));
+				Assert.Equal("115", p.Text("Canvas/MenuBarRoot/GemCountText"));
+				Assert.Equal(115, Gems(p));
+				Dictionary<string, object> record = Record();
+				Assert.Equal(new object[] { "1", "1", Sku + "65" }, new[] { record["PGP_Consume"], record["PGP_Grant"], record["PGP_ProductId"] });
+			}
+		}
+
+		[Fact]
+		public void PaidPurchaseLeftUnconsumedIsConsumedAndGrantedAtTheNextLogin()
+		{
+			using (Play p = AtSelect())
+			{
+				// paid in the store, and the game stopped before anything was saved or consumed
+				Paying(() => GoogleIAB.purchaseProduct(Sku + "300", "yurippepayload"));
+				p.Run("wait 0.1", "tap GemShopButton", "tap ButtonL", "wait 0.5");
+				Assert.Equal("金のつちくれ購入処理の途中で中断したデータが見つかった為、処理を再開します。", Popup(p));
+				Assert.Equal("0", Record()["PGP_Consume"]);
+
+				p.Boot().Run("wait 2", "tap StartButton");
+				Assert.True(p.Until(() => p.Scene == "RecoverPurchaseScene", 10));
+				p.Run("wait 0.5", "tap ButtonC", "wait 0.5");
+				Assert.Equal("購入に成功しました。タイトルに戻ります。", Popup(p));
+				Assert.Equal(350, Gems(p));
+				Assert.Equal("1", Record()["PGP_Grant"]);
+				p.Run("tap ButtonC", "wait 3");
+				Assert.Equal("TitleScene", p.Scene);
+			}
+		}
+
+		[Fact]
+		public void GoodsListedByDisplayAreExchangedForGemsOrOfferTheGemShop()
+		{
+			using (Play p = AtSelect(u => { u.FreeGems = 7; Play.Server.Settings.Shops.Find(g => g.Idx == 6).Display = 99; }))
+			{
+				p.Run("tap MenuButton", "tap ItemShopButton");
+				Assert.Equal("shop_good6", p.Find(Node + "ItemImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+				Assert.Equal(new[] { "3", "5" }, new[] { p.Text(Node + "OwnFrameImage/Text"), p.Text(Node + "GemFrameImage/Text") });
+
+				p.Run("tap ExchangeButton", "tap ButtonR", "wait 0.5");
+				Assert.Equal("金のつちくれ5個を消費して「ダイナマイト」と交換しました", Popup(p));
+				Assert.Equal(new long[] { 2, 4 }, new[] { Gems(p), Play.Server.Users[p.User.Uuid].Items[5] });
+				p.Run("tap ButtonC", "tap ItemShopButton");
+				Assert.Equal("4", p.Text(Node + "OwnFrameImage/Text"));
+				Assert.Equal("2", p.Text("Canvas/MenuBarRoot/GemCountText"));
+
+				p.Run("tap ExchangeButton");
+				Assert.Equal("金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:2", Popup(p));
+				p.Run("tap ButtonR");
+				Assert.NotNull(p.Find("Canvas/BuyGemListRoot"));
+				Assert.Equal(4, Play.Server.Users[p.User.Uuid].Items[5]);
+			}
+		}
+	}
+}
