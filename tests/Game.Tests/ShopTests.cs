@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -8,7 +11,8 @@ namespace Game.Tests
 	public class ShopTests
 	{
 		const string Sku = "jp.co.product.casual.abdd.gem";
-		const string Node = "Canvas/BuyItemListRoot/BuyItemListScrollView/Content/BuyItemListNodeSource(Clone)/";
+		const string Goods = "Canvas/BuyItemListRoot/BuyItemListScrollView/Content";
+		const string Node = Goods + "/BuyItemListNodeSource(Clone)/";
 
 		static Play AtSelect(Action<User> setup = null)
 		{
@@ -17,6 +21,7 @@ namespace Game.Tests
 
 		static string Popup(Play p) { return p.Text("MainText"); }
 		static long Gems(Play p) { lock (Play.Server) return p.User.Gems; }
+		static long Item5(Play p) { lock (Play.Server) return p.User.Items[5]; }
 		static Dictionary<string, object> Record() { return SaveData.LoadFile(SaveData.Type.PurchaseGooglePlay).data; }
 
 		/// <summary>Runs the player's commands with the store taking payment.</summary>
@@ -27,11 +32,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GemsComeOnlyFromAPaidPurchaseAfterConsentAskedOnce()
+		public void GemsComeOnlyFromAPaidPurchaseAfterConsentGivenOnce()
 		{
 			using (Play p = AtSelect())
 			{
-				p.Run("tap GemShopButton", "wait 0.5");
+				p.Run("tap GemShopButton", "tap ButtonR");
+				Assert.Equal("あなたは、法定代理人（親権者または成年後見人等）に同意を得ていますか？", Popup(p));
+				p.Run("tap ButtonL");
+				Assert.Equal("こちらのサービスはご利用できません。", Popup(p));
+				Assert.Null(p.Find("Canvas/BuyGemListRoot"));
+
+				p.Run("tap ButtonC", "tap GemShopButton");
 				Assert.Equal("あなたは、未成年者や成年被後見人ですか？", Popup(p));
 				p.Run("tap ButtonL", "wait 0.5");
 				Assert.Equal("¥650", p.Text("Canvas/BuyGemListRoot/BuyGemPriceButtonRoot/Buy65Button/Text"));
@@ -73,17 +84,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FailedGrantIsRetriedAndAReceiptAlreadyGrantedIsFinal()
+		{
+			using (Play p = AtSelect())
+			{
+				p.Run("tap GemShopButton", "tap ButtonL", "wait 0.5");
+				lock (Play.Server) Play.Server.Settings.Maintenance = true;
+				Paying(() => p.Run("tap Buy12Button", "wait 0.5"));
+				Assert.Equal("ただいまメンテナンス中です。しばらくお待ちください。", Popup(p));
+				Assert.Equal("0", Record()["PGP_Grant"]);
+				lock (Play.Server) Play.Server.Settings.Maintenance = false;
+				p.Run("tap ButtonR", "wait 0.5");
+				Assert.Equal("購入に成功しました。", Popup(p));
+				Assert.Equal(62, Gems(p));
+
+				// the game stopped before it saved the grant: the next login sends the receipt again
+				LoadResult record = SaveData.LoadFile(SaveData.Type.PurchaseGooglePlay);
+				record.data["PGP_Grant"] = "0";
+				SaveData.Save(record);
+				p.Boot().Run("wait 2", "tap StartButton");
+				Assert.True(p.Until(() => p.Scene == "RecoverPurchaseScene", 10));
+				p.Run("wait 0.5", "tap ButtonC", "wait 0.5");
+				Assert.Equal("この購入は付与済みです。タイトルに戻ります。", Popup(p));
+				Assert.Equal(62, Gems(p));
+				Assert.Equal("1", Record()["PGP_Grant"]);
+			}
+		}
+
+		[Fact]
 		public void GoodsListedByDisplayAreExchangedForGemsOrOfferTheGemShop()
 		{
 			using (Play p = AtSelect(u => { u.FreeGems = 7; Play.Server.Settings.Shops.Find(g => g.Idx == 6).Display = 99; }))
 			{
 				p.Run("tap MenuButton", "tap ItemShopButton");
-				Assert.Equal("shop_good6", p.Find(Node + "ItemImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+				Transform content = p.Find(Goods).transform;
+				Assert.Equal(new[] { "shop_good6", "shop_good2", "shop_good3", "shop_good4", "shop_good5" }, Enumerable.Range(1, 5).Select(i => content.GetChild(i).Find("ItemImage").GetComponent<Image>().sprite.name));
 				Assert.Equal(new[] { "3", "5" }, new[] { p.Text(Node + "OwnFrameImage/Text"), p.Text(Node + "GemFrameImage/Text") });
 
 				p.Run("tap ExchangeButton", "tap ButtonR", "wait 0.5");
 				Assert.Equal("金のつちくれ5個を消費して「ダイナマイト」と交換しました", Popup(p));
-				Assert.Equal(new long[] { 2, 4 }, new[] { Gems(p), Play.Server.Users[p.User.Uuid].Items[5] });
+				Assert.Equal(new long[] { 2, 4 }, new[] { Gems(p), Item5(p) });
 				p.Run("tap ButtonC", "tap ItemShopButton");
 				Assert.Equal("4", p.Text(Node + "OwnFrameImage/Text"));
 				Assert.Equal("2", p.Text("Canvas/MenuBarRoot/GemCountText"));
@@ -92,7 +132,7 @@ namespace Game.Tests
 				Assert.Equal("金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:2", Popup(p));
 				p.Run("tap ButtonR");
 				Assert.NotNull(p.Find("Canvas/BuyGemListRoot"));
-				Assert.Equal(4, Play.Server.Users[p.User.Uuid].Items[5]);
+				Assert.Equal(4, Item5(p));
 			}
 		}
 	}
