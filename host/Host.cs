@@ -67,12 +67,25 @@ namespace Host
 			return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 		}
 
-		/// <summary>An active object by path from a root (Canvas/MainRoot/StartButton) or by name.</summary>
+		/// <summary>
+		/// An active object by path from a root (Canvas/MainRoot/StartButton) or by name; NAME#N in a
+		/// name or path takes the N-th active object of that name (of a list's copies, say).
+		/// </summary>
 		public static GameObject FindTarget(string nameOrPath)
 		{
-			GameObject go = GameObject.Find(nameOrPath);
-			if (go != null || nameOrPath.Contains("/")) return go;
-			return Engine.SceneObjects().LastOrDefault(g => g.name == nameOrPath && g.activeInHierarchy);
+			string[] parts = nameOrPath.Split('/');
+			IEnumerable<GameObject> found = Pick(parts.Length == 1 ? Engine.SceneObjects() : Engine.Roots, parts[0]);
+			foreach (string part in parts.Skip(1))
+				found = Pick(found.SelectMany(g => Enumerable.Range(0, g.transform.childCount).Select(i => g.transform.GetChild(i).gameObject)), part);
+			return found.FirstOrDefault();
+		}
+
+		static IEnumerable<GameObject> Pick(IEnumerable<GameObject> objects, string part)
+		{
+			int at = part.LastIndexOf('#');
+			bool numbered = at > 0 && int.TryParse(part.Substring(at + 1), out int n);
+			IEnumerable<GameObject> named = objects.Where(g => g.name == (numbered ? part.Substring(0, at) : part) && g.activeInHierarchy);
+			return numbered ? named.Skip(int.Parse(part.Substring(at + 1)) - 1).Take(1) : named;
 		}
 
 		/// <summary>A player's tap: pointer down, up and click on the object, unless something lies over it.</summary>
