@@ -1,15 +1,29 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Action = StageElementActionType;
 
 namespace Host
 {
+	/// <summary>
+	/// The cut-in's animation clip, which is art: played on enable in unscaled time, it fires the
+	/// clip's events, OnStartAnimation on its first frame and OnEndAnimation at its end.
+	/// </summary>
+	public class CutInClip : MonoBehaviour
+	{
+		float played = -1;
+		void OnEnable() { played = -1; }
+		void Update()
+		{
+			if (played < 0) { played = 0; SendMessage("OnStartAnimation"); }
+			else if ((played += Time.unscaledDeltaTime) >= 1) SendMessage("OnEndAnimation");
+		}
+	}
+
 	/// <summary>StageCommon (stage play), the additive stage scenes Stage0001... and the prefabs stage play loads.</summary>
 	public static class StageScenes
 	{
-		/// <summary>The stageType of each stage of MasterStageInfo.db, stage 1 first.</summary>
-		static readonly StageType[] stageTypes = { StageType.Key, StageType.Lamp, StageType.Capsule, StageType.Prison, StageType.Boss, StageType.Key, StageType.Key, StageType.Lamp };
-
 		static readonly string[] effects = {
 			"EffectOneShotFlame", "EffectOneShotHitSkill", "EffectOneShotBumper", "EffectOneShotSaveBullet", "EffectOneShotKiraKiraGreen",
 			"EffectOneShotSmallThunder", "EffectOneShotSkull", "EffectOneShotBreakIce", "EffectOneShotPurgeIce", "EffectOneShotPurgeSlime",
@@ -23,10 +37,11 @@ namespace Host
 		public static void Register()
 		{
 			Engine.RegisterScene("StageCommon", StageCommon);
-			for (int i = 0; i < stageTypes.Length; i++)
+			// The stages of MasterStageInfo.db.
+			for (int i = 1; i <= 8; i++)
 			{
-				StageType type = stageTypes[i];
-				Engine.RegisterScene(SceneName.Stage(i + 1), () => StageElements.Layout(type));
+				int stage = i;
+				Engine.RegisterScene(SceneName.Stage(stage), () => StageElements.Layout(stage));
 			}
 			StageElements.Register();
 			Engine.RegisterPrefab("Prefabs/SceneStrideData", () => Ui.Go("SceneStrideData").With<SceneStrideData>().gameObject);
@@ -39,10 +54,17 @@ namespace Host
 
 			// Prefabs the StageCommon scene refers to (not loaded by path).
 			Engine.RegisterPrefab("StageCommon/Bullet", Bullet);
-			Engine.RegisterPrefab("StageCommon/BulletFlame", () => Ui.Go("BulletFlame").With<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 0.7f; }).gameObject.With<BulletFlame>().gameObject);
+			Engine.RegisterPrefab("StageCommon/BulletFlame", () => Ui.Go("BulletFlame").With<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 1; }).gameObject.With<BulletFlame>().gameObject.With<SendDamage>(d => d.damageType = DamageType.Attack).gameObject);
 			Engine.RegisterPrefab("StageCommon/BulletFlameEffect", () => Ui.Go("BulletFlameEffect").With<TracePositionInGlobal>().gameObject);
 			Engine.RegisterPrefab("StageCommon/GhostBullet", () => Scaled(Ui.Go("GhostBullet").With<GhostBullet>().gameObject, 0.5f).With<SpriteRenderer>().gameObject);
 			Engine.RegisterPrefab("StageCommon/ScoreEffectText", () => Effect("ScoreEffectText").With<TextMesh>().gameObject.With<ScoreEffectText>().gameObject);
+			// The skills' effects: the four with a script of their own, the others a blast around the ball.
+			Type[] scripted = { typeof(SkillHinata), typeof(SkillKanade), typeof(SkillMatsushita), typeof(SkillTakamatsu) };
+			foreach (string chara in Enum.GetNames(typeof(CharacterData.Id)).Append("Dummy"))
+			{
+				Type script = scripted.FirstOrDefault(t => t.Name == "Skill" + chara);
+				Engine.RegisterPrefab("Prefabs/SkillEffects/SkillEffect" + chara, () => SkillEffect(chara, script));
+			}
 			Engine.RegisterPrefab("StageCommon/BonusBlank", () => BonusSlot("BonusBlank").Actions<StageElementActionContainerOnTriggerBullet>(Action.KillBullet));
 			Engine.RegisterPrefab("StageCommon/BonusGold", () => BonusTrophy("BonusGold", StageElementAttributeBonusTrophy.Type.Gold, Score.Type.TrophyGold));
 			Engine.RegisterPrefab("StageCommon/BonusSilver", () => BonusTrophy("BonusSilver", StageElementAttributeBonusTrophy.Type.Silver, Score.Type.TrophySilver));
@@ -73,10 +95,28 @@ namespace Host
 			return go;
 		}
 
+		static GameObject SkillEffect(string chara, Type script)
+		{
+			GameObject go = Ui.Go("SkillEffect" + chara);
+			go.AddComponent<SkillBase>();
+			if (script != null) go.AddComponent(script);
+			else Blast(go, 2, DamageType.Bomb);
+			return go;
+		}
+
+		/// <summary>A blast: a trigger that takes the life of the elements it reaches (OnTriggerBomb).</summary>
+		static void Blast(GameObject go, float radius, DamageType damage, bool on = true)
+		{
+			go.AddComponent<Bomb>();
+			go.With<CircleCollider2D>(c => { c.isTrigger = true; c.radius = radius; c.enabled = on; });
+			go.With<Rigidbody2D>(r => r.isKinematic = true);
+			go.With<SendDamage>(d => d.damageType = damage);
+		}
+
 		/// <summary>A slot of the bonus game: a ball falling in goes.</summary>
 		static GameObject BonusSlot(string name)
 		{
-			return StageElements.Element<BoxCollider2D>(name, Vector2.zero, b => { b.isTrigger = true; b.size = new Vector2(2.4f, 0.5f); });
+			return StageElements.Zone(name, Vector2.zero, new Vector2(2.4f, 0.5f));
 		}
 
 		/// <summary>A slot with a trophy: the ball gets the trophy and its score.</summary>
@@ -84,8 +124,7 @@ namespace Host
 		{
 			GameObject go = BonusSlot(name);
 			go.With<StageElementAttributeBonusTrophy>(t => t.trophyType = trophy);
-			go.AddComponent<StageElementAttributeBonusScore>();
-			return go.Scores((Score.When.AttributeBonusScore, score)).Actions<StageElementActionContainerOnTriggerBullet>(Action.GetBonusTrophy, Action.AddBonusScore, Action.KillBullet);
+			return go.Bonus(score).Actions<StageElementActionContainerOnTriggerBullet>(Action.GetBonusTrophy, Action.AddBonusScore, Action.KillBullet);
 		}
 
 		/// <summary>A button of the stage's UI whose script reaches SceneGame through its object.</summary>
@@ -128,11 +167,7 @@ namespace Host
 			GameObject dynamite = Ui.Go("DynamiteRoot", null, false);
 			dynamite.AddComponent<SpriteRenderer>();
 			dynamite.AddComponent<DynamiteRoot>();
-			GameObject bomb = dynamite.Child("DynamiteBomb");
-			bomb.AddComponent<Bomb>();
-			bomb.With<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 1.5f; c.enabled = false; });
-			bomb.With<Rigidbody2D>(r => r.isKinematic = true);
-			bomb.With<SendDamage>(d => d.damageType = DamageType.Dynamite);
+			Blast(dynamite.Child("DynamiteBomb"), 1.5f, DamageType.Dynamite, false);
 			ignition.GameButton<DynamiteIgnitionButton>("DynamiteIgnitionButton", game).dynamiteRootGameObject = dynamite;
 			foreach (ItemType item in new[] { ItemType.FlameBullet, ItemType.Dynamite })
 			{
@@ -178,8 +213,10 @@ namespace Host
 
 			GameObject cutIn = canvas.Rect("CutInRoot", false);
 			cutIn.AddComponent<CutInAnimInfo>();
+			cutIn.AddComponent<CutInClip>();
 			preceding.cutInCharacterImage = cutIn.Image("CutInCharacterImage").gameObject;
 			ShopScenes.BuyGemListRoot(canvas);
+			canvas.Panel("LoadingFilterRoot", false);
 			canvas.Filter<ChangeSceneFilterRoot>("ChangeSceneFilterRoot", false);
 			canvas.Filter<StartSceneFilterRoot>("StartSceneFilterRoot", false);
 
@@ -221,7 +258,7 @@ namespace Host
 			line.AddComponent<DestroyLineLaser>();
 			line.With<SendDamage>(d => { d.attack = SendDamage.AttackInfinity; d.damageType = DamageType.Attack; });
 			// The bullet saver: a bar moving along the bottom that gives a ball falling into it back.
-			StageElements.Element<BoxCollider2D>("BulletSaver", new Vector2(0, -6.6f), b => { b.isTrigger = true; b.size = new Vector2(1.2f, 0.3f); })
+			StageElements.Zone("BulletSaver", new Vector2(0, -6.6f), new Vector2(1.2f, 0.3f))
 				.Actions<StageElementActionContainerOnTriggerBullet>(Action.KillBullet, Action.AddBulletRestCount, Action.SaveBulletOPE, Action.BulletPlusUIE)
 				.AddComponent<BulletSaverMove>();
 		}

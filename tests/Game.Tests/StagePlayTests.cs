@@ -13,7 +13,7 @@ namespace Game.Tests
 		/// (game/start), then StageCommon (after the story before the stage, skipped, when there is
 		/// one); the stage is ready when its fade-in is over.
 		/// </summary>
-		static void GoStage(Play p, int stage, CharacterData.Id? chara = null, bool items = false)
+		internal static void GoStage(Play p, int stage, CharacterData.Id? chara = null, bool items = false)
 		{
 			while (p.Find("Canvas/NewsRoot") != null) p.Run("tap Canvas/NewsRoot/CloseButton", "wait 0.1");
 			p.Run("tap " + stage, "wait 1.5");
@@ -25,13 +25,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>A quick tap on the play field, then the shot's flight until no ball is left.</summary>
-		static void Shoot(Play p)
+		internal static void Shoot(Play p)
 		{
 			p.Run("touch 360 900", "release");
 			p.Until(() => !SceneGame.Instance.CheckIsShooting(), 40);
 		}
 
-		static Image Image(Play p, string path) { return p.Find(path).GetComponent<Image>(); }
+		internal static Image Image(Play p, string path) { return p.Find(path).GetComponent<Image>(); }
 
 		[Fact]
 		public void EnteringAStageShowsItsBulletsSkillsAndTargets()

@@ -1,5 +1,5 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): once initialized an ad is always ready, and
-// a shown video plays to the end.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): initialized at launch, as the engine's Ads
+// service does, an ad is always ready, and a shown video plays to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get; private set; }
+		public static bool isInitialized { get; private set; } = true;
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 		public static bool IsReady() { return isInitialized; }
 		public static void Show(string placementId, ShowOptions options)
