@@ -42,9 +42,7 @@ namespace Host
 					Key(new Vector2(3.2f, -1.8f));
 					break;
 				case 2:
-					Lamp(new Vector2(0.3f, 2));
-					Lamp(new Vector2(-2.5f, -5.5f));
-					Lamp(new Vector2(2.5f, -5.5f));
+					foreach (float x in new[] { -2.3f, 0.3f, 2.3f }) Lamp(new Vector2(x, 0));
 					break;
 				case 3:
 					Block(new Vector2(0.5f, -3.2f), new Vector2(2.4f, 0.3f));
@@ -52,11 +50,12 @@ namespace Host
 					break;
 				case 4:
 					Prison(new Vector2(0, 0.5f)).LifeGauge();
-					Zone("AccelPanel", new Vector2(2.04f, 1), new Vector2(0.8f, 0.8f), 150).AddComponent<StageElementAttributeAccelPanel>();
+					Zone("AccelPanel", new Vector2(2.04f, 1), new Vector2(0.8f, 0.8f), -150).AddComponent<StageElementAttributeAccelPanel>();
 					Zone("ChangeDirPanel", new Vector2(-2.04f, 1), new Vector2(0.8f, 0.8f), -90).AddComponent<StageElementAttributeChangeDirPanel>();
 					break;
 				case 5:
 					Boss(new Vector2(0, 0.5f)).LifeGauge();
+					Zone("BonusZone", new Vector2(0, 3), new Vector2(1, 0.4f)).Bonus(Score.Type.Score).Actions<StageElementActionContainerOnTriggerBullet>(Action.AddBonusScore);
 					Pickup("BulletPlus", new Vector2(2.04f, 1), Action.AddBulletRestCount, Action.BulletPlusUIE);
 					Pickup("SkillPlus", new Vector2(-2.04f, 1), Action.AddSkillRestCount, Action.SkillPlusMPE, Action.SkillPlusUIE);
 					break;
@@ -72,15 +71,13 @@ namespace Host
 					GameObject shown = Key(new Vector2(-2.6f, -2.5f)), hidden = Key(new Vector2(-1.2f, -2.5f)).Hidden();
 					HideSwitch(new Vector2(-2.04f, 1), Action.HideSwitchChangeState, shown, hidden);
 					Element<BoxCollider2D>("Crate", new Vector2(-3.16f, 1), b => b.size = new Vector2(0.6f, 0.6f)).Actions<StageElementActionContainerOnCollisionBullet>().Burns();
-					Peg("TimeBomb", new Vector2(3.4f, -4)).Breakable(Score.Type.TimeBomb).Countdown<StageElementAttributeTimeBomb>(4, Action.GameOver);
+					Peg("TimeBomb", new Vector2(-3.9f, 4.6f)).Breakable(Score.Type.TimeBomb).Countdown<StageElementAttributeTimeBomb>(4, Action.GameOver);
 					Element<BoxCollider2D>("Wall", new Vector2(0, -3), b => b.size = new Vector2(3, 0.3f)).Actions<StageElementActionContainerOnCollisionBullet>().Countdown<StageElementAttributeSubtractionTurn>(2, Action.SuicideDelay);
 					break;
 				case 8:
-					Zone("BonusZone", new Vector2(0, 3), new Vector2(1, 0.4f)).Bonus(Score.Type.Score).Actions<StageElementActionContainerOnTriggerBullet>(Action.AddBonusScore);
-					GameObject bar = Block(new Vector2(0, -1.5f), new Vector2(2.4f, 0.3f));
-					HideSwitch(new Vector2(3.16f, 1), Action.HideSwitchChangeStateToHide, bar);
-					foreach (float x in new[] { -2.04f, 2.04f }) Lamp(new Vector2(x, 1), Action.FlashingSprite, Action.ChangeColor, Action.PlaySEIndex0).With<StageElementAttributePlaySE>(s => s.seList = new List<GameSound.SE> { GameSound.SE.LampOn });
-					Lamp(new Vector2(0, -4));
+					foreach (float x in new[] { -2.3f, 0.3f, 2.3f })
+						Lamp(new Vector2(x, 0), Action.FlashingSprite, Action.ChangeColor, Action.PlaySEIndex0).With<StageElementAttributePlaySE>(s => s.seList = new List<GameSound.SE> { GameSound.SE.LampOn });
+					HideSwitch(new Vector2(3.16f, 1), Action.HideSwitchChangeStateToHide, Block(new Vector2(0, -2.5f), new Vector2(2.4f, 0.3f)));
 					break;
 			}
 		}
