@@ -54,6 +54,7 @@ namespace Host
 
 			// Prefabs the StageCommon scene refers to (not loaded by path).
 			Engine.RegisterPrefab("StageCommon/Bullet", Bullet);
+			// The flame: a wider trigger on the ball, whose damage (an attack: a part takes it first) burns what it reaches.
 			Engine.RegisterPrefab("StageCommon/BulletFlame", () => Ui.Go("BulletFlame").With<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 1; }).gameObject.With<BulletFlame>().gameObject.With<SendDamage>(d => d.damageType = DamageType.Attack).gameObject);
 			Engine.RegisterPrefab("StageCommon/BulletFlameEffect", () => Ui.Go("BulletFlameEffect").With<TracePositionInGlobal>().gameObject);
 			Engine.RegisterPrefab("StageCommon/GhostBullet", () => Scaled(Ui.Go("GhostBullet").With<GhostBullet>().gameObject, 0.5f).With<SpriteRenderer>().gameObject);
