@@ -12,14 +12,7 @@ using UnityEngine;
 
 public class GooglePurchase
 {
-	public string packageName { get; set; }
-	public string orderId { get; set; }
 	public string productId { get; set; }
-	public string developerPayload { get; set; }
-	public string type { get; set; }
-	public long purchaseTime { get; set; }
-	public int purchaseState { get; set; }
-	public string purchaseToken { get; set; }
 	public string signature { get; set; }
 	public string originalJson { get; set; }
 	public override string ToString() { return originalJson; }
@@ -27,13 +20,9 @@ public class GooglePurchase
 
 public class GoogleSkuInfo
 {
-	public string title { get; set; }
 	public string price { get; set; }
-	public string type { get; set; }
-	public string description { get; set; }
 	public string productId { get; set; }
 	public long priceAmountMicros { get; set; }
-	public string priceCurrencyCode { get; set; }
 }
 
 public static class GoogleIAB
@@ -55,7 +44,7 @@ public static class GoogleIAB
 		List<GoogleSkuInfo> infos = skus.Select(sku =>
 		{
 			long yen = (new string(sku.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray()) is string n && n != "" ? long.Parse(n) : 1) * 10;
-			return new GoogleSkuInfo { productId = sku, title = sku, price = "¥" + yen, priceAmountMicros = yen * 1000000L, priceCurrencyCode = "JPY", type = "inapp" };
+			return new GoogleSkuInfo { productId = sku, price = "¥" + yen, priceAmountMicros = yen * 1000000L };
 		}).ToList();
 		GoogleIABManager.Post(() => GoogleIABManager.queryInventorySucceededEvent?.Invoke(purchases, infos));
 	}
@@ -74,7 +63,7 @@ public static class GoogleIAB
 			{ "orderId", "GPA." + now + "-" + orders }, { "packageName", "com.example.casualgame" }, { "productId", sku },
 			{ "purchaseTime", now }, { "purchaseState", 0 }, { "developerPayload", developerPayload }, { "purchaseToken", token } });
 		string signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(json)));
-		GooglePurchase purchase = new GooglePurchase { orderId = "GPA." + now + "-" + orders, packageName = "com.example.casualgame", productId = sku, developerPayload = developerPayload, type = "inapp", purchaseTime = now, purchaseToken = token, signature = signature, originalJson = json };
+		GooglePurchase purchase = new GooglePurchase { productId = sku, signature = signature, originalJson = json };
 		owned.Add(purchase);
 		GoogleIABManager.Post(() => GoogleIABManager.purchaseCompleteAwaitingVerificationEvent?.Invoke(json, signature));
 		GoogleIABManager.Post(() => GoogleIABManager.purchaseSucceededEvent?.Invoke(purchase));

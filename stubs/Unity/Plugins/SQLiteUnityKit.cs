@@ -20,7 +20,6 @@ namespace SQLiteUnityKit
 
 	public class DataTable
 	{
-		public List<string> Columns { get; set; } = new List<string>();
 		public List<DataRow> Rows { get; set; } = new List<DataRow>();
 	}
 
@@ -44,7 +43,6 @@ namespace SQLiteUnityKit
 					command.CommandText = query;
 					using (SqliteDataReader reader = command.ExecuteReader())
 					{
-						for (int i = 0; i < reader.FieldCount; i++) table.Columns.Add(reader.GetName(i));
 						while (reader.Read())
 						{
 							DataRow row = new DataRow();

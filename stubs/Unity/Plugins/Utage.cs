@@ -16,12 +16,8 @@ namespace Utage
 
 	public class AdvCommand
 	{
-		readonly Dictionary<AdvColumnName, object> cells = new Dictionary<AdvColumnName, object>();
-		public T ParseCellOptional<T>(AdvColumnName name, T defaultValue)
-		{
-			object v;
-			return cells.TryGetValue(name, out v) && v is T t ? t : defaultValue;
-		}
+		/// <summary>The scenario sheet is content that is not here, so every optional cell is empty.</summary>
+		public T ParseCellOptional<T>(AdvColumnName name, T defaultValue) { return defaultValue; }
 	}
 
 	public class AdvCommandSendMessageByName : AdvCommand { }

@@ -12,16 +12,12 @@ namespace UnityEngine
 	}
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+			return new Sprite { name = texture != null ? texture.name : "" };
 		}
 	}
 	public class Material : Object
@@ -37,7 +33,6 @@ namespace UnityEngine
 	{
 		public string text { get { return ""; } }
 	}
-	public class Font : Object { }
 	public class AudioClip : Object { }
 
 	public class Mesh : Object
@@ -80,8 +75,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public void Simulate(float t, bool withChildren, bool restart) { }
-		public void Play() { }
-		public void Stop() { }
 	}
 
 	public class AudioSource : Behaviour

@@ -37,24 +37,23 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None = 0, Space = 32, Escape = 27 }
+	public enum KeyCode { None = 0, Space = 32 }
 
 	/// <summary>Mouse (one finger) and keys, set by the host between frames.</summary>
 	public static class Input
 	{
 		static bool held, down, up;
-		static KeyCode keyDown;
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetKeyDown(KeyCode key) { return key == keyDown && key != KeyCode.None; }
+		/// <summary>The host has no keyboard.</summary>
+		public static bool GetKeyDown(KeyCode key) { return false; }
 
 		public static void Press(Vector2 position) { mousePosition = position; held = true; down = true; }
 		public static void Move(Vector2 position) { mousePosition = position; }
 		public static void Release() { held = false; up = true; }
-		public static void PressKey(KeyCode key) { keyDown = key; }
-		internal static void EndFrame() { down = up = false; keyDown = KeyCode.None; }
+		internal static void EndFrame() { down = up = false; }
 		internal static void Reset() { held = false; EndFrame(); mousePosition = Vector3.zero; }
 	}
 
@@ -66,7 +65,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 6.4f;
 		public static Camera main
 		{
@@ -77,12 +75,6 @@ namespace UnityEngine
 			float unit = orthographicSize * 2f / Screen.height;
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			float unit = orthographicSize * 2f / Screen.height;
-			Vector3 c = transform.position;
-			return new Vector3((p.x - c.x) / unit + Screen.width / 2f, (p.y - c.y) / unit + Screen.height / 2f, p.z - c.z);
 		}
 	}
 
@@ -97,7 +89,6 @@ namespace UnityEngine
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
 		public static string temporaryCachePath { get { return Path.GetTempPath().TrimEnd('/'); } }
 		public static int targetFrameRate { get; set; } = 30;
-		public static string loadedLevelName { get { return Engine.ActiveScene; } }
 		public static void LoadLevel(string name) { Engine.LoadScene(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.LoadScene(name, true); }
 		public static event Action<string> UrlOpened;
@@ -178,15 +169,12 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName, false); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.LoadScene(sceneName, mode == LoadSceneMode.Additive); }
 	}
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 		// ---- registration (the host) ----
 		public static void RegisterScene(string name, Action build) { scenes[name] = (scenes.Count, build); }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; prefabs.Remove(path); }
-		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 		/// <summary>An asset other than a prefab that Resources.Load gives by path (data the game needs, such as a physics material's values).</summary>
 		public static void RegisterAsset(string path, Object asset) { assets[path] = asset; }
 		internal static Object LoadAsset(string path) { return assets.TryGetValue(path, out Object asset) ? asset : null; }
@@ -243,8 +242,6 @@ namespace UnityEngine
 		}
 
 		internal static void Invoke(MonoBehaviour target, string method, float delay) { invokes.Add((target, method, Time.time + delay)); }
-		internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(i => i.target == target && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && i.method == method); }
 
 		// ---- objects ----
 		public static GameObject Find(string name)
@@ -355,7 +352,6 @@ namespace UnityEngine
 				foreach (Coroutine co in m.coroutines.ToList()) StopCoroutine(co);
 				invokes.RemoveAll(i => i.target == m);
 			}
-			if (c is IDisposableComponent d) d.OnDisposed();
 			c.destroyed = true;
 		}
 
@@ -457,7 +453,4 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step();
 		}
 	}
-
-	/// <summary>A component that must let go of something when it is destroyed (a physics body).</summary>
-	internal interface IDisposableComponent { void OnDisposed(); }
 }

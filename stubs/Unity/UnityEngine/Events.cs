@@ -33,7 +33,6 @@ namespace UnityEngine.Events
 		{
 			persistent.Add(new PersistentCall { target = target, method = methodName, argument = argument, hasArgument = true });
 		}
-		public int GetPersistentEventCount() { return persistent.Count; }
 
 		internal UnityEventBase CopyPersistent(Dictionary<Object, Object> map)
 		{
@@ -59,8 +58,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke()
 		{
 			InvokePersistent(new object[0]);
@@ -73,8 +70,6 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized] readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(new object[] { arg0 });

@@ -26,7 +26,7 @@ namespace UnityEngine
 		static void Step(float dt)
 		{
 			List<Collider2D> all = Engine.FindObjectsOfType(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled).ToList();
-			var contacts = new Dictionary<(Collider2D, Collider2D), (CircleCollider2D ball, Collider2D other, Vector2 point, Vector2 normal, Vector2 relative)>();
+			var contacts = new Dictionary<(Collider2D, Collider2D), (CircleCollider2D ball, Collider2D other, Vector2 point, Vector2 normal)>();
 			foreach (Rigidbody2D rb in all.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct().ToList())
 			{
 				Transform t = rb.transform;
@@ -46,7 +46,7 @@ namespace UnityEngine
 							bool pushed = orb != null && !orb.isKinematic;
 							Vector2 relative = rb.velocity - (orb != null ? orb.velocity : Vector2.zero);
 							var key = Key(ball, other);
-							if (!contacts.ContainsKey(key)) contacts[key] = (ball, other, point, normal, relative);
+							if (!contacts.ContainsKey(key)) contacts[key] = (ball, other, point, normal);
 							if (depth <= 0) continue;
 							float im = 1f / rb.mass, om = pushed ? 1f / orb.mass : 0f;
 							t.position += (Vector3)(normal * (depth * im / (im + om)));
@@ -63,8 +63,8 @@ namespace UnityEngine
 			foreach (var c in contacts)
 				if (!touching.Contains(c.Key))
 				{
-					Collide(c.Value.ball, c.Value.other, c.Value.point, c.Value.normal, c.Value.relative);
-					Collide(c.Value.other, c.Value.ball, c.Value.point, -c.Value.normal, -c.Value.relative);
+					Collide(c.Value.ball, c.Value.other, c.Value.point, c.Value.normal);
+					Collide(c.Value.other, c.Value.ball, c.Value.point, -c.Value.normal);
 				}
 			touching = new HashSet<(Collider2D, Collider2D)>(contacts.Keys);
 
@@ -165,12 +165,12 @@ namespace UnityEngine
 			return inside;
 		}
 
-		static void Collide(Collider2D self, Collider2D other, Vector2 point, Vector2 normal, Vector2 relative)
+		static void Collide(Collider2D self, Collider2D other, Vector2 point, Vector2 normal)
 		{
 			Send(self, "OnCollisionEnter2D", new Collision2D
 			{
-				collider = other, otherCollider = self, rigidbody = other.attachedRigidbody, otherRigidbody = self.attachedRigidbody, relativeVelocity = relative,
-				contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self } },
+				collider = other, rigidbody = other.attachedRigidbody,
+				contacts = new[] { new ContactPoint2D { point = point, normal = normal } },
 			});
 		}
 

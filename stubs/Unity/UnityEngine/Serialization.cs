@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
+			if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) return false;
 			if (f.DeclaringType.Assembly == engine) return true;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}

@@ -112,7 +112,6 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
-		public void Translate(Vector3 v) { position = position + v; }
 	}
 
 	public class RectTransform : Transform

@@ -15,10 +15,6 @@ namespace UnityEngine
 		public int sortingOrder;
 		public Camera worldCamera;
 	}
-	public class CanvasGroup : Behaviour
-	{
-		public float alpha = 1f;
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -122,14 +118,12 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 	}
 	public class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public class Text : MaskableGraphic
@@ -216,7 +210,6 @@ namespace UnityEngine.UI
 		public bool horizontal = true;
 		public bool vertical = true;
 		public Vector2 normalizedPosition { get; set; } = new Vector2(0, 1);
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
 		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData) { }

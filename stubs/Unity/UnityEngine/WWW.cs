@@ -97,7 +97,6 @@ namespace UnityEngine
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return isDone ? errorText : null; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(body) : ""; } }
-		public byte[] bytes { get { return isDone ? body : new byte[0]; } }
 		public int bytesDownloaded { get { return isDone ? body.Length : 0; } }
 		public Dictionary<string, string> responseHeaders { get { return isDone ? headers : new Dictionary<string, string>(); } }
 		public Texture2D texture { get { return new Texture2D(); } }
