@@ -57,12 +57,14 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A player who has an account (made on the server, changed by setup) and has finished the
-		/// tutorial: the title's Start logs in and the stage list arrives.
+		/// tutorial: the title's Start logs in and the stage list arrives (with the server's news only
+		/// when asked for).
 		/// </summary>
-		public Play AtStageSelect(Action<User> setup = null)
+		public Play AtStageSelect(Action<User> setup = null, bool news = false)
 		{
 			lock (Server)
 			{
+				if (!news) Server.Settings.Information.Clear();
 				User = Server.NewUser();
 				setup?.Invoke(User);
 			}
@@ -90,6 +92,12 @@ namespace Game.Tests
 		}
 
 		public GameObject Find(string path) { return Host.Game.FindTarget(path); }
+
+		/// <summary>The popup's text.</summary>
+		public string Popup { get { return Text("MainText"); } }
+
+		/// <summary>Reads the server's state under its lock.</summary>
+		public static T Read<T>(Func<T> read) { lock (Server) return read(); }
 
 		public string Text(string path)
 		{

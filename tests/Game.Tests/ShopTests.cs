@@ -14,12 +14,6 @@ namespace Game.Tests
 		const string Goods = "Canvas/BuyItemListRoot/BuyItemListScrollView/Content";
 		const string Node = Goods + "/BuyItemListNodeSource(Clone)/";
 
-		static Play AtSelect(Action<User> setup = null)
-		{
-			return new Play().AtStageSelect(u => { Play.Server.Settings.Information.Clear(); setup?.Invoke(u); });
-		}
-
-		static string Popup(Play p) { return p.Text("MainText"); }
 		static long Gems(Play p) { lock (Play.Server) return p.User.Gems; }
 		static long Item5(Play p) { lock (Play.Server) return p.User.Items[5]; }
 		static Dictionary<string, object> Record() { return SaveData.LoadFile(SaveData.Type.PurchaseGooglePlay).data; }
@@ -34,26 +28,26 @@ namespace Game.Tests
 		[Fact]
 		public void GemsComeOnlyFromAPaidPurchaseAfterConsentGivenOnce()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap GemShopButton", "tap ButtonR");
-				Assert.Equal("あなたは、法定代理人（親権者または成年後見人等）に同意を得ていますか？", Popup(p));
+				Assert.Equal("あなたは、法定代理人（親権者または成年後見人等）に同意を得ていますか？", p.Popup);
 				p.Run("tap ButtonL");
-				Assert.Equal("こちらのサービスはご利用できません。", Popup(p));
+				Assert.Equal("こちらのサービスはご利用できません。", p.Popup);
 				Assert.Null(p.Find("Canvas/BuyGemListRoot"));
 
 				p.Run("tap ButtonC", "tap GemShopButton");
-				Assert.Equal("あなたは、未成年者や成年被後見人ですか？", Popup(p));
+				Assert.Equal("あなたは、未成年者や成年被後見人ですか？", p.Popup);
 				p.Run("tap ButtonL", "wait 0.5");
 				Assert.Equal("¥650", p.Text("Canvas/BuyGemListRoot/BuyGemPriceButtonRoot/Buy65Button/Text"));
 				p.Run("tap Buy65Button", "wait 0.5");
-				Assert.Equal("アプリ内購入に失敗しました。", Popup(p));
+				Assert.Equal("アプリ内購入に失敗しました。", p.Popup);
 				Assert.Equal(50, Gems(p));
 
 				p.Run("tap ButtonC", "tap Canvas/BuyGemListRoot/CloseButton", "tap GemShopButton", "wait 0.5");
 				Assert.Null(p.Find("PopupWindow"));
 				Paying(() => p.Run("tap Buy65Button", "wait 0.5"));
-				Assert.Equal("購入に成功しました。", Popup(p));
+				Assert.Equal("購入に成功しました。", p.Popup);
 				Assert.Equal("115", p.Text("Canvas/MenuBarRoot/GemCountText"));
 				Assert.Equal(115, Gems(p));
 				Dictionary<string, object> record = Record();
@@ -64,18 +58,18 @@ namespace Game.Tests
 		[Fact]
 		public void PaidPurchaseLeftUnconsumedIsConsumedAndGrantedAtTheNextLogin()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				// paid in the store, and the game stopped before anything was saved or consumed
 				Paying(() => GoogleIAB.purchaseProduct(Sku + "300", "yurippepayload"));
 				p.Run("wait 0.1", "tap GemShopButton", "tap ButtonL", "wait 0.5");
-				Assert.Equal("金のつちくれ購入処理の途中で中断したデータが見つかった為、処理を再開します。", Popup(p));
+				Assert.Equal("金のつちくれ購入処理の途中で中断したデータが見つかった為、処理を再開します。", p.Popup);
 				Assert.Equal("0", Record()["PGP_Consume"]);
 
 				p.Boot().Run("wait 2", "tap StartButton");
 				Assert.True(p.Until(() => p.Scene == "RecoverPurchaseScene", 10));
 				p.Run("wait 0.5", "tap ButtonC", "wait 0.5");
-				Assert.Equal("購入に成功しました。タイトルに戻ります。", Popup(p));
+				Assert.Equal("購入に成功しました。タイトルに戻ります。", p.Popup);
 				Assert.Equal(350, Gems(p));
 				Assert.Equal("1", Record()["PGP_Grant"]);
 				p.Run("tap ButtonC", "wait 3");
@@ -86,16 +80,16 @@ namespace Game.Tests
 		[Fact]
 		public void FailedGrantIsRetriedAndAReceiptAlreadyGrantedIsFinal()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap GemShopButton", "tap ButtonL", "wait 0.5");
 				lock (Play.Server) Play.Server.Settings.Maintenance = true;
 				Paying(() => p.Run("tap Buy12Button", "wait 0.5"));
-				Assert.Equal("ただいまメンテナンス中です。しばらくお待ちください。", Popup(p));
+				Assert.Equal("ただいまメンテナンス中です。しばらくお待ちください。", p.Popup);
 				Assert.Equal("0", Record()["PGP_Grant"]);
 				lock (Play.Server) Play.Server.Settings.Maintenance = false;
 				p.Run("tap ButtonR", "wait 0.5");
-				Assert.Equal("購入に成功しました。", Popup(p));
+				Assert.Equal("購入に成功しました。", p.Popup);
 				Assert.Equal(62, Gems(p));
 
 				// the game stopped before it saved the grant: the next login sends the receipt again
@@ -105,7 +99,7 @@ namespace Game.Tests
 				p.Boot().Run("wait 2", "tap StartButton");
 				Assert.True(p.Until(() => p.Scene == "RecoverPurchaseScene", 10));
 				p.Run("wait 0.5", "tap ButtonC", "wait 0.5");
-				Assert.Equal("この購入は付与済みです。タイトルに戻ります。", Popup(p));
+				Assert.Equal("この購入は付与済みです。タイトルに戻ります。", p.Popup);
 				Assert.Equal(62, Gems(p));
 				Assert.Equal("1", Record()["PGP_Grant"]);
 			}
@@ -114,7 +108,7 @@ namespace Game.Tests
 		[Fact]
 		public void GoodsListedByDisplayAreExchangedForGemsOrOfferTheGemShop()
 		{
-			using (Play p = AtSelect(u => { u.FreeGems = 7; Play.Server.Settings.Shops.Find(g => g.Idx == 6).Display = 99; }))
+			using (Play p = new Play().AtStageSelect(u => { u.FreeGems = 7; Play.Server.Settings.Shops.Find(g => g.Idx == 6).Display = 99; }))
 			{
 				p.Run("tap MenuButton", "tap ItemShopButton");
 				Transform content = p.Find(Goods).transform;
@@ -122,14 +116,14 @@ namespace Game.Tests
 				Assert.Equal(new[] { "3", "5" }, new[] { p.Text(Node + "OwnFrameImage/Text"), p.Text(Node + "GemFrameImage/Text") });
 
 				p.Run("tap ExchangeButton", "tap ButtonR", "wait 0.5");
-				Assert.Equal("金のつちくれ5個を消費して「ダイナマイト」と交換しました", Popup(p));
+				Assert.Equal("金のつちくれ5個を消費して「ダイナマイト」と交換しました", p.Popup);
 				Assert.Equal(new long[] { 2, 4 }, new[] { Gems(p), Item5(p) });
 				p.Run("tap ButtonC", "tap ItemShopButton");
 				Assert.Equal("4", p.Text(Node + "OwnFrameImage/Text"));
 				Assert.Equal("2", p.Text("Canvas/MenuBarRoot/GemCountText"));
 
 				p.Run("tap ExchangeButton");
-				Assert.Equal("金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:2", Popup(p));
+				Assert.Equal("金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:2", p.Popup);
 				p.Run("tap ButtonR");
 				Assert.NotNull(p.Find("Canvas/BuyGemListRoot"));
 				Assert.Equal(4, Item5(p));

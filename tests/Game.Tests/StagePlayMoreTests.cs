@@ -20,15 +20,6 @@ namespace Game.Tests
 			p.Run("touch 360 900", "release");
 		}
 
-		/// <summary>The shot's flight until no ball is left.</summary>
-		static void Fly(Play p) { p.Until(() => !SceneGame.Instance.CheckIsShooting(), 40); }
-
-		/// <summary>Shots until the bullets run out, then the failed screen's buttons.</summary>
-		static void Fail(Play p)
-		{
-			for (int i = 0; i < 20 && p.Find("Canvas/FailedRoot") == null; i++) { Shot(p); Fly(p); }
-			p.Run("wait 2.5");
-		}
 
 		/// <summary>Stage 1's keys in two shots (the second aimed at the far key), then the bonus and the result.</summary>
 		static void Clear(Play p)
@@ -39,14 +30,12 @@ namespace Game.Tests
 			Assert.True(p.Until(() => p.Find("Canvas/ResultRoot/GoStageSelectButton") != null, 40));
 		}
 
-		static string Popup(Play p) { return p.Text("MainText"); }
 		static Bullet Ball { get { return Object.FindObjectOfType<Bullet>(); } }
 		/// <summary>The stage element of that name (at that place, when given), active or not.</summary>
 		static GameObject Element(string name, float x = float.NaN, float y = 0)
 		{
 			return Engine.SceneObjects().First(g => g.name == name && (float.IsNaN(x) || ((Vector2)g.transform.position - new Vector2(x, y)).magnitude < 0.01f));
 		}
-		static T Server<T>(Func<T> read) { lock (Play.Server) return read(); }
 		static object Saved(string key) { return SaveData.LoadFileKey(SaveData.Type.User, key).data[key]; }
 
 		[Fact]
@@ -86,7 +75,7 @@ namespace Game.Tests
 
 				p.Run("tap " + Info + "DynamiteToggle", "touch 606 502", "release", "tap DynamiteIgnitionButton");
 				Assert.True(p.Until(() => p.Find("Canvas/ResultRoot/GoStageSelectButton") != null, 30));
-				Assert.Equal(1, Server(() => p.User.Items[5]));
+				Assert.Equal(1, Play.Read(() => p.User.Items[5]));
 			}
 		}
 
@@ -117,11 +106,11 @@ namespace Game.Tests
 				GoStage(p, 1, CharacterData.Id.Nyuri);
 				Fail(p);
 				p.Run("tap Canvas/FailedRoot/ContinueButton");
-				Assert.Equal("金のつちくれを9個消費してコンティニューしますか？\r\n金のつちくれ所持数:50", Popup(p));
+				Assert.Equal("金のつちくれを9個消費してコンティニューしますか？\r\n金のつちくれ所持数:50", p.Popup);
 				p.Run("tap ButtonR", "wait 0.5");
 
-				Assert.Equal("コンティニューしました。", Popup(p));
-				Assert.Equal(41, Server(() => p.User.Gems));
+				Assert.Equal("コンティニューしました。", p.Popup);
+				Assert.Equal(41, Play.Read(() => p.User.Gems));
 				Assert.Equal("3", p.Text(Info + "BulletRestCountText"));
 				Assert.Null(p.Find("Canvas/FailedRoot"));
 				p.Run("tap ButtonC");
@@ -185,13 +174,13 @@ namespace Game.Tests
 				GoStage(p, 1, CharacterData.Id.Nyuri);
 				Fail(p);
 				p.Run("tap Canvas/FailedRoot/OneMoreSameStageButton", "wait 1.5");
-				Assert.Equal("ハートが足りません。", Popup(p));
+				Assert.Equal("ハートが足りません。", p.Popup);
 				p.Run("tap ButtonC");
-				Assert.Equal("金のつちくれを10個消費してハートを全回復しますか？\r\n金のつちくれ所持数:50", Popup(p));
+				Assert.Equal("金のつちくれを10個消費してハートを全回復しますか？\r\n金のつちくれ所持数:50", p.Popup);
 				p.Run("tap ButtonR", "wait 0.5");
 
-				Assert.Equal("ハートを回復しました", Popup(p));
-				Assert.Equal(5, Server(() => Play.Server.Hearts(p.User)));
+				Assert.Equal("ハートを回復しました", p.Popup);
+				Assert.Equal(5, Play.Read(() => Play.Server.Hearts(p.User)));
 				Assert.Equal(SceneGame.STATE.FAILED, SceneGame.Instance.SceneState);
 			}
 		}
@@ -206,8 +195,8 @@ namespace Game.Tests
 				Clear(p);
 				p.Run("tap Canvas/ResultRoot/WatchResultAdMovieButton", "wait 0.5");
 
-				Assert.Equal("金のつちくれを1個獲得しました。", Popup(p));
-				Assert.Equal(51, Server(() => p.User.Gems));
+				Assert.Equal("金のつちくれを1個獲得しました。", p.Popup);
+				Assert.Equal(51, Play.Read(() => p.User.Gems));
 				p.Run("tap ButtonC");
 				Assert.Null(p.Find("Canvas/ResultRoot/WatchResultAdMovieButton"));
 				Assert.Null(p.Find("Canvas/LoadingFilterRoot"));

@@ -15,7 +15,6 @@ namespace Game.Tests
 		/// </summary>
 		internal static void GoStage(Play p, int stage, CharacterData.Id? chara = null, bool items = false)
 		{
-			while (p.Find("Canvas/NewsRoot") != null) p.Run("tap Canvas/NewsRoot/CloseButton", "wait 0.1");
 			p.Run("tap " + stage, "wait 1.5");
 			if (chara != null) p.Run("tap CharacterButton", "tap " + chara);
 			if (items) p.Run("tap BulletPlusToggle", "tap SkillPlusToggle", "tap TrophyPlusToggle");
@@ -28,7 +27,17 @@ namespace Game.Tests
 		internal static void Shoot(Play p)
 		{
 			p.Run("touch 360 900", "release");
-			p.Until(() => !SceneGame.Instance.CheckIsShooting(), 40);
+			Fly(p);
+		}
+
+		/// <summary>The shot's flight until no ball is left.</summary>
+		internal static void Fly(Play p) { p.Until(() => !SceneGame.Instance.CheckIsShooting(), 40); }
+
+		/// <summary>Shots until the bullets run out, then the failed screen's buttons.</summary>
+		internal static void Fail(Play p)
+		{
+			for (int i = 0; i < 20 && p.Find("Canvas/FailedRoot") == null; i++) Shoot(p);
+			p.Run("wait 2.5");
 		}
 
 		internal static Image Image(Play p, string path) { return p.Find(path).GetComponent<Image>(); }
@@ -120,8 +129,7 @@ namespace Game.Tests
 			{
 				p.AtStageSelect(u => u.UnlockedCharacters.Add((int)CharacterData.Id.Nyuri));
 				GoStage(p, 1, CharacterData.Id.Nyuri);
-				for (int i = 0; i < 20 && p.Find("Canvas/FailedRoot") == null; i++) Shoot(p);
-				p.Run("wait 2.5");
+				Fail(p);
 
 				Assert.Equal("0", p.Text("Canvas/InfoRoot/BulletRestCountText"));
 				Assert.Equal(SceneGame.STATE.FAILED, SceneGame.Instance.SceneState);

@@ -16,22 +16,15 @@ namespace Game.Tests
 		const string Select = "Canvas/CharacterSelectRoot/";
 
 		/// <summary>At stage select, with no news from the server (unless the test sends some).</summary>
-		static Play AtSelect(Action<User> setup = null)
-		{
-			return new Play().AtStageSelect(u => { Play.Server.Settings.Information.Clear(); setup?.Invoke(u); });
-		}
-
-		static string Popup(Play p) { return p.Text("MainText"); }
 		static string Sprite(Play p, string path) { return p.Find(path).GetComponent<Image>().sprite.name; }
 		static Color Tint(Play p, string path) { return p.Find(path).GetComponent<Image>().color; }
 		static bool On(Play p, string path) { return p.Find(path).GetComponent<Toggle>().isOn; }
 		static SceneStrideData Stride(Play p) { return p.Find("SceneStrideData").GetComponent<SceneStrideData>(); }
-		static T Server<T>(Func<T> read) { lock (Play.Server) return read(); }
 
 		[Fact]
 		public void StageListShowsReachedStagesTheNewOneAndEmblems()
 		{
-			using (Play p = AtSelect(u => { u.NextStageIdx = 2; u.Stage(1).Clear = true; u.Stage(1).MaxEmblems = 2; }))
+			using (Play p = new Play().AtStageSelect(u => { u.NextStageIdx = 2; u.Stage(1).Clear = true; u.Stage(1).MaxEmblems = 2; }))
 			{
 				Assert.Equal("B-1F", p.Text(List + "1/ValidClick/Text"));
 				Assert.NotNull(p.Find(List + "1/ValidClick/ClearImage"));
@@ -48,11 +41,11 @@ namespace Game.Tests
 		[Fact]
 		public void DayChangeOnTheNextStageListGoesBackToTheTitle()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				lock (Play.Server) p.User.LoginDate = p.User.LoginDate.AddDays(-1);
 				p.Run("tap MenuButton", "tap AdvSelectButton", "wait 3", "tap BackButton", "wait 4");
-				Assert.Equal("日付が変わったのでタイトルに戻ります", Popup(p));
+				Assert.Equal("日付が変わったのでタイトルに戻ります", p.Popup);
 
 				p.Run("tap ButtonC", "wait 1");
 				Assert.Equal("TitleScene", p.Scene);
@@ -62,7 +55,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewsShowsEachTitleUntilClosed()
 		{
-			using (Play p = new Play().AtStageSelect())
+			using (Play p = new Play().AtStageSelect(news: true))
 			{
 				Assert.Equal("サービスを開始しました", p.Text("Canvas/NewsRoot/TitleText"));
 				Assert.StartsWith("tap on 1 blocked", p.Run("tap 1"));
@@ -77,7 +70,7 @@ namespace Game.Tests
 		[Fact]
 		public void StageOpensItsCharacterSelectWithRuleScoreAndEmblems()
 		{
-			using (Play p = AtSelect(u => { StageRecord r = u.Stage(1); r.Clear = true; r.HighScore = 1234; r.HighScoreChara = 2; r.MaxEmblems = 2; r.Gold = true; u.NextStageIdx = 2; }))
+			using (Play p = new Play().AtStageSelect(u => { StageRecord r = u.Stage(1); r.Clear = true; r.HighScore = 1234; r.HighScoreChara = 2; r.MaxEmblems = 2; r.Gold = true; u.NextStageIdx = 2; }))
 			{
 				p.Run("tap 1", "wait 1.5");
 
@@ -97,7 +90,7 @@ namespace Game.Tests
 		[Fact]
 		public void ChosenCharacterShowsItsImageStarsAndGoOrUnlock()
 		{
-			using (Play p = AtSelect(u => u.Stage(1).Clear = true))
+			using (Play p = new Play().AtStageSelect(u => u.Stage(1).Clear = true))
 			{
 				SaveData.SaveBasic(new Dictionary<string, object> { { "LastSelectedCharacterId", (int)CharacterData.Id.Kanade } }, SaveData.Type.Temp);
 				p.Run("tap 1", "wait 1.5");
@@ -120,16 +113,16 @@ namespace Game.Tests
 		[Fact]
 		public void CharacterUnlockedForOneStageForGems()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap 1", "wait 1.5", "tap CharacterButton", "tap Kanade", "tap UnlockCharacterButton");
 				Assert.Equal("6個", p.Text("Canvas/CharacterUnlockRoot/SingleUnlockText"));
 
 				p.Run("tap SingleUnlockButton", "tap ButtonR", "wait 0.5");
-				Assert.Equal("金のつちくれを6個消費してステージ1でかなでを使用出来るようにしました。", Popup(p));
+				Assert.Equal("金のつちくれを6個消費してステージ1でかなでを使用出来るようにしました。", p.Popup);
 				p.Run("tap ButtonC");
-				Assert.Equal(44, Server(() => p.User.Gems));
-				Assert.True(Server(() => p.User.Stage(1).Chara(2).Unlocked));
+				Assert.Equal(44, Play.Read(() => p.User.Gems));
+				Assert.True(Play.Read(() => p.User.Stage(1).Chara(2).Unlocked));
 				Assert.Equal("44", p.Text("GemCountText"));
 				Assert.Null(p.Find("Canvas/CharacterUnlockRoot"));
 				Assert.NotNull(p.Find(Select + "GoStageButton"));
@@ -139,28 +132,28 @@ namespace Game.Tests
 		[Fact]
 		public void CharacterUnlockedForAllStagesAndTooFewGemsOfferTheGemShop()
 		{
-			using (Play p = AtSelect(u => u.FreeGems = 450))
+			using (Play p = new Play().AtStageSelect(u => u.FreeGems = 450))
 			{
 				p.Run("tap 1", "wait 1.5", "tap CharacterButton", "tap Kanade", "tap UnlockCharacterButton", "tap FullUnlockButton", "tap ButtonR", "wait 0.5", "tap ButtonC");
-				Assert.Equal(50, Server(() => p.User.Gems));
-				Assert.Contains(2, Server(() => p.User.UnlockedCharacters.ToList()));
+				Assert.Equal(50, Play.Read(() => p.User.Gems));
+				Assert.Contains(2, Play.Read(() => p.User.UnlockedCharacters.ToList()));
 				Assert.NotNull(p.Find(Select + "GoStageButton"));
 
 				p.Run("tap CharacterButton", "tap Akame", "tap UnlockCharacterButton");
 				Assert.Equal("600個", p.Text("Canvas/CharacterUnlockRoot/FullUnlockText"));
 				Assert.StartsWith("tap on SingleUnlockButton blocked", p.Run("tap SingleUnlockButton"));
 				p.Run("tap FullUnlockButton");
-				Assert.Equal("金のつちくれが足りません。 金のつちくれの購入画面を開きますか？", Popup(p));
+				Assert.Equal("金のつちくれが足りません。 金のつちくれの購入画面を開きますか？", p.Popup);
 				p.Run("tap ButtonR");
 				Assert.NotNull(p.Find("Canvas/BuyGemListRoot"));
-				Assert.Equal(50, Server(() => p.User.Gems));
+				Assert.Equal(50, Play.Read(() => p.User.Gems));
 			}
 		}
 
 		[Fact]
 		public void WaitingStageUnlockedWithGems()
 		{
-			using (Play p = AtSelect(u => Play.Server.ReachStage(u, 3)))
+			using (Play p = new Play().AtStageSelect(u => Play.Server.ReachStage(u, 3)))
 			{
 				Assert.NotNull(p.Find(List + "3/ValidClick/UnlockImage"));
 				p.Run("tap 3");
@@ -169,9 +162,9 @@ namespace Game.Tests
 				Assert.Equal("30", p.Text("Canvas/StageUnlockRoot/Gem/Text"));
 
 				p.Run("tap Canvas/StageUnlockRoot/Gem", "tap ButtonR", "wait 0.5");
-				Assert.Equal("ステージの封鎖を解除しました。", Popup(p));
+				Assert.Equal("ステージの封鎖を解除しました。", p.Popup);
 				p.Run("tap ButtonC");
-				Assert.Equal(20, Server(() => p.User.Gems));
+				Assert.Equal(20, Play.Read(() => p.User.Gems));
 				Assert.Null(p.Find(List + "3/ValidClick/UnlockImage"));
 				p.Run("tap 3", "wait 1.5");
 				Assert.Equal("B-3F", p.Text(Select + "StageNumberText"));
@@ -181,24 +174,24 @@ namespace Game.Tests
 		[Fact]
 		public void ServerDecidesTimeAndEmblemUnlocks()
 		{
-			using (Play p = AtSelect(u => Play.Server.ReachStage(u, 3)))
+			using (Play p = new Play().AtStageSelect(u => Play.Server.ReachStage(u, 3)))
 			{
 				p.Run("tap 3", "tap Canvas/StageUnlockRoot/Time", "wait 0.5");
-				Assert.Equal("封鎖の解除まで時間が残っています。", Popup(p));
+				Assert.Equal("封鎖の解除まで時間が残っています。", p.Popup);
 				p.Run("tap ButtonC", "tap Canvas/StageUnlockRoot/Emblem", "wait 0.5");
-				Assert.Equal("エンブレムが足りません。", Popup(p));
+				Assert.Equal("エンブレムが足りません。", p.Popup);
 
 				lock (Play.Server) Play.Server.Clock = () => DateTimeOffset.Now.AddHours(2);
 				p.Run("tap ButtonC", "tap Canvas/StageUnlockRoot/Time", "wait 0.5");
-				Assert.Equal("ステージの封鎖を解除しました。", Popup(p));
-				Assert.Equal(1, Server(() => p.User.Waits[3].UnlockType));
+				Assert.Equal("ステージの封鎖を解除しました。", p.Popup);
+				Assert.Equal(1, Play.Read(() => p.User.Waits[3].UnlockType));
 			}
 		}
 
 		[Fact]
 		public void BoostersShowStockAndSwitchOnOnlyWithStock()
 		{
-			using (Play p = AtSelect(u => { u.Items[1] = 0; u.Items[2] = 2; u.Items[3] = 120; }))
+			using (Play p = new Play().AtStageSelect(u => { u.Items[1] = 0; u.Items[2] = 2; u.Items[3] = 120; }))
 			{
 				p.Run("tap 1", "wait 1.5");
 				Assert.Equal("+", p.Text(Select + "BulletPlusToggle/RestBg/RestNum"));
@@ -215,14 +208,14 @@ namespace Game.Tests
 		[Fact]
 		public void GoStartsTheStageWithCharacterAndBooster()
 		{
-			using (Play p = AtSelect(u => u.Stage(1).Clear = true))
+			using (Play p = new Play().AtStageSelect(u => u.Stage(1).Clear = true))
 			{
 				p.Run("tap 1", "wait 1.5", "tap CharacterButton", "tap Hinata", "tap BulletPlusToggle", "tap GoStageButton", "wait 1.5");
 
 				Assert.Equal("StageCommon", p.Scene);
-				Assert.Equal(4, Server(() => Play.Server.Hearts(p.User)));
-				Assert.Equal(2, Server(() => p.User.Items[1]));
-				Assert.Equal(1, Server(() => p.User.Stage(1).PlayCount));
+				Assert.Equal(4, Play.Read(() => Play.Server.Hearts(p.User)));
+				Assert.Equal(2, Play.Read(() => p.User.Items[1]));
+				Assert.Equal(1, Play.Read(() => p.User.Stage(1).PlayCount));
 				Assert.Equal((long)CharacterData.Id.Hinata, SaveData.LoadFileKey(SaveData.Type.Temp, "LastSelectedCharacterId").data["LastSelectedCharacterId"]);
 			}
 		}
@@ -230,10 +223,10 @@ namespace Game.Tests
 		[Fact]
 		public void NoHeartsStartsNothingAndAStoryComesBeforeItsStage()
 		{
-			using (Play p = AtSelect(u => { Play.Server.SetHearts(u, 0); u.NextStageIdx = 2; }))
+			using (Play p = new Play().AtStageSelect(u => { Play.Server.SetHearts(u, 0); u.NextStageIdx = 2; }))
 			{
 				p.Run("tap 2", "wait 1.5", "tap GoStageButton", "wait 1.5");
-				Assert.Equal("ハートが足りません。", Popup(p));
+				Assert.Equal("ハートが足りません。", p.Popup);
 				p.Run("tap ButtonC");
 				Assert.Null(p.Find("Canvas/ChangeSceneFilterRoot"));
 
@@ -247,7 +240,7 @@ namespace Game.Tests
 		[Fact]
 		public void MenuBarShowsHeartsCureTimeAndGems()
 		{
-			using (Play p = AtSelect(u => { Play.Server.SetHearts(u, 3); u.ChargedGems = 12; }))
+			using (Play p = new Play().AtStageSelect(u => { Play.Server.SetHearts(u, 3); u.ChargedGems = 12; }))
 			{
 				Assert.Equal("3", p.Text("HeartCountText"));
 				Assert.Matches(@"^\d\d:\d\d$", p.Text("HeartCureRestTimeText"));
@@ -258,7 +251,7 @@ namespace Game.Tests
 		[Fact]
 		public void MenuPanelsOpenAndCloseAndTitleGoesBack()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap MenuButton", "tap RecordButton");
 				Assert.NotNull(p.Find("Canvas/RecordRoot"));
@@ -277,16 +270,16 @@ namespace Game.Tests
 		[Fact]
 		public void CreditsContactTextsAndTheLink()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap MenuButton", "tap OtherButton", "tap CreditButton");
-				Assert.Contains("フォントワークス", Popup(p));
+				Assert.Contains("フォントワークス", p.Popup);
 				p.Run("tap ButtonC");
 				Settings s = Play.Server.Settings;
 				foreach ((string button, string text) in new[] { ("PrivacyPolicyButton", s.ContactPrivacy), ("UserTermsButton", s.ContactKiyaku), ("TokushoButton", s.ContactTokusho) })
 				{
 					p.Run("tap " + button, "wait 0.5");
-					Assert.Equal(text, Popup(p));
+					Assert.Equal(text, p.Popup);
 					p.Run("tap ButtonC");
 				}
 
@@ -302,7 +295,7 @@ namespace Game.Tests
 		[Fact]
 		public void RecordCountsTrophiesAndEmblemsPerCharacter()
 		{
-			using (Play p = AtSelect(u => { u.Stage(1).Gold = u.Stage(1).Bronze = u.Stage(2).Bronze = true; u.Stage(1).Chara(1).Emblems = 3; u.Stage(2).Chara(1).Emblems = 1; u.Stage(2).Chara(2).Emblems = 2; }))
+			using (Play p = new Play().AtStageSelect(u => { u.Stage(1).Gold = u.Stage(1).Bronze = u.Stage(2).Bronze = true; u.Stage(1).Chara(1).Emblems = 3; u.Stage(2).Chara(1).Emblems = 1; u.Stage(2).Chara(2).Emblems = 2; }))
 			{
 				p.Run("tap MenuButton", "tap RecordButton");
 				const string c = "Canvas/RecordRoot/ScrollView/Content/";
@@ -318,7 +311,7 @@ namespace Game.Tests
 		[Fact]
 		public void CustomBgmReadsAndSavesItsToggles()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				Dictionary<string, object> saved = new Dictionary<string, object> { { "CBGM_USE", "1" } };
 				for (int i = 0; i < 7; i++) saved["CBGM_" + i] = i == 1 ? "1" : "0";
@@ -338,10 +331,10 @@ namespace Game.Tests
 		[Fact]
 		public void CustomBgmStaysClosedUntilIwasawaIsFree()
 		{
-			using (Play p = AtSelect(u => u.FreeCharacters.Remove((int)CharacterData.Id.Iwasawa)))
+			using (Play p = new Play().AtStageSelect(u => u.FreeCharacters.Remove((int)CharacterData.Id.Iwasawa)))
 			{
 				p.Run("tap MenuButton", "tap CustomBGMButton");
-				Assert.StartsWith("この機能はまだ解放されていません。", Popup(p));
+				Assert.StartsWith("この機能はまだ解放されていません。", p.Popup);
 				Assert.Null(p.Find("Canvas/CustomBGMRoot"));
 			}
 		}
@@ -349,19 +342,19 @@ namespace Game.Tests
 		[Fact]
 		public void TakeoverPasswordIsSetAndThenTakesTheAccountOver()
 		{
-			using (Play p = AtSelect())
+			using (Play p = new Play().AtStageSelect())
 			{
 				p.Run("tap MenuButton", "tap TakeoverButton", "wait 0.5");
 				Assert.Equal(p.User.UserId, p.Text("Canvas/TakeoverRoot/UserIdText"));
 				Assert.Equal("現在引き継ぎパスワードが設定されていません", p.Text("Canvas/TakeoverRoot/LimitText"));
 
 				p.Run("type Canvas/TakeoverRoot/InputField pass1234", "tap PasswordButton", "wait 0.5");
-				Assert.Equal("引き継ぎパスワードの設定に成功しました。", Popup(p));
+				Assert.Equal("引き継ぎパスワードの設定に成功しました。", p.Popup);
 				p.Run("tap ButtonC", "tap TakeoverButton", "wait 0.5");
 				Assert.StartsWith("現在設定されているパスワードの有効期限\n", p.Text("Canvas/TakeoverRoot/LimitText"));
 
 				JsonElement takeover = JsonDocument.Parse("{\"user_id\":\"" + p.User.UserId + "\",\"takeover_pass\":\"pass1234\"}").RootElement;
-				Reply reply = Server(() => Api.Handle(Play.Server, "start/takeover", takeover, null));
+				Reply reply = Play.Read(() => Api.Handle(Play.Server, "start/takeover", takeover, null));
 				Assert.Equal(p.User.Uuid, reply.Contents["uuid"]);
 			}
 		}
@@ -369,16 +362,16 @@ namespace Game.Tests
 		[Fact]
 		public void HeartsRefilledWithGems()
 		{
-			using (Play p = AtSelect(u => Play.Server.SetHearts(u, 2)))
+			using (Play p = new Play().AtStageSelect(u => Play.Server.SetHearts(u, 2)))
 			{
 				p.Run("tap HeartChargeButton");
-				Assert.Equal("金のつちくれを10個消費してハートを全回復しますか？", Popup(p));
+				Assert.Equal("金のつちくれを10個消費してハートを全回復しますか？", p.Popup);
 				p.Run("tap ButtonR", "wait 0.5");
-				Assert.Equal("ハートを回復しました", Popup(p));
+				Assert.Equal("ハートを回復しました", p.Popup);
 				p.Run("tap ButtonC");
 
-				Assert.Equal(5, Server(() => Play.Server.Hearts(p.User)));
-				Assert.Equal(40, Server(() => p.User.Gems));
+				Assert.Equal(5, Play.Read(() => Play.Server.Hearts(p.User)));
+				Assert.Equal(40, Play.Read(() => p.User.Gems));
 				Assert.Equal("5", p.Text("HeartCountText"));
 				Assert.Equal("40", p.Text("GemCountText"));
 			}
@@ -387,13 +380,13 @@ namespace Game.Tests
 		[Fact]
 		public void HeartAddedByWatchingAnAd()
 		{
-			using (Play p = AtSelect(u => Play.Server.SetHearts(u, 2)))
+			using (Play p = new Play().AtStageSelect(u => Play.Server.SetHearts(u, 2)))
 			{
 				p.Run("tap HeartChargeAdButton", "wait 0.5");
-				Assert.Equal("ハートを回復しました", Popup(p));
+				Assert.Equal("ハートを回復しました", p.Popup);
 				p.Run("tap ButtonC");
 
-				Assert.Equal(3, Server(() => Play.Server.Hearts(p.User)));
+				Assert.Equal(3, Play.Read(() => Play.Server.Hearts(p.User)));
 				Assert.Equal("3", p.Text("HeartCountText"));
 				Assert.Null(p.Find("HeartChargeAdButton"));
 			}
@@ -402,7 +395,7 @@ namespace Game.Tests
 		[Fact]
 		public void StoryListPlaysAChapterAndGoesBack()
 		{
-			using (Play p = AtSelect(u => u.NextStageIdx = 4))
+			using (Play p = new Play().AtStageSelect(u => u.NextStageIdx = 4))
 			{
 				p.Run("tap MenuButton", "tap AdvSelectButton", "wait 3");
 				Assert.Equal("AdvSelectScene", p.Scene);
