@@ -64,18 +64,4 @@ public static class Codec
 	{
 		return Convert.ToBase64String(Xor(Zlib(json), ResponseEncryptKey));
 	}
-
-	/// <summary>What the client does, for tests that talk to the server directly: the knparam value for one call.</summary>
-	public static string EncodeRequest (string api, object parameters, long time)
-	{
-		string data = JsonSerializer.Serialize(new Dictionary<string, object> { ["api"] = api, ["app_ver"] = 4, ["data_ver"] = 1, ["time"] = time, ["params"] = parameters ?? new Dictionary<string, object>() });
-		string send = "{\"data\":" + data + ",\"digest\":\"" + Digest(data) + "\"}";
-		return Convert.ToBase64String(Xor(Zlib(send), RequestEncryptKey));
-	}
-
-	/// <summary>What the client does with a reply body: the JSON text.</summary>
-	public static string DecodeResponse (string body)
-	{
-		return Unzlib(Xor(Convert.FromBase64String(body), ResponseEncryptKey));
-	}
 }
