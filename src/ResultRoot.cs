@@ -137,6 +137,16 @@ public class ResultRoot : MonoBehaviour
 								if(rd.IsSuccess()) {
 									isFinishResult = true;
 
+									// Finish carried the item counts: reset them as the use_item calls below do.
+									SingletonMonoBehaviour<SceneGame>.Instance.UseFlameBulletCount = 0;
+									SingletonMonoBehaviour<SceneGame>.Instance.UseDynamiteCount = 0;
+									LoadResult lr = SaveData.LoadFileKey(SaveData.Type.User, "UserUseItemCountFlameBullet");
+									if(lr.type == LoadResult.Type.Succeeded) {
+										lr.data["UserUseItemCountFlameBullet"] = 0;
+										lr.data["UserUseItemCountDynamite"] = 0;
+										SaveData.Save(lr);
+									}
+
 									try {
 										isShowResultAd	= ((int)rd.Contents["is_ad"].Get<long>() == 1) ? true: false;
 										resultAdToken	= rd.Contents["ad_token"].Get<string>();

@@ -60,7 +60,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DynamiteBlastsTheKeysAroundTheMarkerAndItsUseIsSavedAndReported()
+		public void DynamiteBlastsTheKeysAroundTheMarkerAndItsUseIsSavedAndChargedOnce()
 		{
 			using (Play p = new Play())
 			{
@@ -75,6 +75,12 @@ namespace Game.Tests
 
 				p.Run("tap " + Info + "DynamiteToggle", "touch 606 502", "release", "tap DynamiteIgnitionButton");
 				Assert.True(p.Until(() => p.Find("Canvas/ResultRoot/GoStageSelectButton") != null, 30));
+				Assert.Equal(1, Play.Read(() => p.User.Items[5]));
+				Assert.Equal(0L, Saved("UserUseItemCountDynamite"));
+
+				// Finish charged them: giving up the next play sends them no second time.
+				p.Run("tap Canvas/ResultRoot/OneMoreSameStageButton", "wait 3", "tap " + Info + "PauseButton", "tap Canvas/PauseMenuRoot/GiveUpButton", "tap CanvasForPopup/PopupWindowRoot/PopupWindow/ButtonR");
+				Assert.True(p.Until(() => p.Scene == "StageSelectScene", 5));
 				Assert.Equal(1, Play.Read(() => p.User.Items[5]));
 			}
 		}
