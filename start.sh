@@ -7,6 +7,7 @@ dotnet build host/Host.csproj -nologo -v q >&2
 dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >&2
 export GAME_SERVER_PORT=${GAME_SERVER_PORT:-8780}
 export GAME_SAVE_DIR=${GAME_SAVE_DIR:-$PWD/save}
+export GAME_SERVER_STORE=${GAME_SERVER_STORE:-$PWD/server-store.json}
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll >&2 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT

@@ -30,19 +30,21 @@ public static class GameServerApp
 		string env = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		int port = int.TryParse(env, out int p) ? p : DefaultPort;
 		LogCalls = true;
-		var app = Start(port);
+		string storePath = Environment.GetEnvironmentVariable("GAME_SERVER_STORE");
+		var app = Start(port, storePath: string.IsNullOrEmpty(storePath) ? null : storePath);
 		Console.WriteLine("game server stand-in on http://127.0.0.1:" + Port + "/ (use it as the HTTP proxy)");
 		app.WaitForShutdown();
 	}
 
-	/// <summary>Starts the server on 127.0.0.1:port (0 = a free port) with settings.json, or the given settings.</summary>
-	public static WebApplication Start (int port, Settings settings = null)
+	/// <summary>Starts the server on 127.0.0.1:port (0 = a free port) with settings.json, or the given settings; the users are kept in storePath when given.</summary>
+	public static WebApplication Start (int port, Settings settings = null, string storePath = null)
 	{
 		var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 		builder.Logging.SetMinimumLevel(LogLevel.Warning);
 		builder.WebHost.ConfigureKestrel(k => k.Listen(IPAddress.Loopback, port, o => o.Protocols = HttpProtocols.Http1));
 		var app = builder.Build();
-		var store = new UserStore(settings ?? Settings.Load());
+		var store = new UserStore(settings ?? Settings.Load()) { FilePath = storePath };
+		store.Load();
 		app.Run(ctx => Serve(ctx, store));
 		app.StartAsync().GetAwaiter().GetResult();
 		string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
@@ -63,8 +65,10 @@ public static class GameServerApp
 			var data = Codec.DecodeRequest(knparam);
 			api = data.TryGetProperty("api", out var a) ? a.GetString() ?? "" : "";
 			var parameters = data.TryGetProperty("params", out var p) ? p : default;
-			lock (store)
+			lock (store) {
 				reply = Api.Handle(store, api, parameters, cookie);
+				store.Save();
+			}
 		} catch (InvalidDataException e) {
 			reply = new Reply(889, "通信データが正しくありません。", new(), "");
 			Console.Error.WriteLine("game server: " + e.Message);

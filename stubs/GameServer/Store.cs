@@ -1,5 +1,7 @@
-// Part of the stand-in for the game's HTTP API server: the users' state, kept in memory while it runs.
+// Part of the stand-in for the game's HTTP API server: the users' state, kept in memory while it runs
+// and, when a file is named, in that file across runs.
 using System.Security.Cryptography;
+using System.Text.Json;
 
 namespace GameServer;
 
@@ -130,9 +132,42 @@ public sealed class UserStore
 	public readonly Dictionary<string, User> Users = new();
 	public long NextUserId = 100001;
 
+	/// <summary>The file the users are kept in (GAME_SERVER_STORE), or null to keep them in memory only.</summary>
+	public string FilePath;
+	string written;
+
+	sealed class Saved
+	{
+		public long NextUserId;
+		public Dictionary<string, User> Users;
+	}
+
+	static readonly JsonSerializerOptions fileOptions = new() { IncludeFields = true };
+
 	public UserStore (Settings settings)
 	{
 		Settings = settings;
+	}
+
+	/// <summary>Reads the users and the next user id from the file, when there is one.</summary>
+	public void Load ()
+	{
+		if (FilePath == null || !File.Exists(FilePath))
+			return;
+		var saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(FilePath), fileOptions);
+		foreach (var pair in saved.Users)
+			Users[pair.Key] = pair.Value;
+		NextUserId = saved.NextUserId;
+	}
+
+	/// <summary>Writes the users and the next user id to the file, when they changed since the last write.</summary>
+	public void Save ()
+	{
+		if (FilePath == null)
+			return;
+		string text = JsonSerializer.Serialize(new Saved { NextUserId = NextUserId, Users = Users }, fileOptions);
+		if (text != written)
+			File.WriteAllText(FilePath, written = text);
 	}
 
 	public long Now => Clock().ToUnixTimeSeconds();
