@@ -17,7 +17,7 @@ namespace ABPeggleAPI
 		/// </summary>
 		private const string API_NEW_USER = "start/new_user/";
 		private const string API_LOGIN = "start/login/";
-		private const string API_LOGOUT = "start/login/";
+		private const string API_LOGOUT = "start/logout/";
 		private const string API_TAKEOVER = "start/takeover/";
 
 		//2017/07/13 メンテナンス状態を確認する(フォアグラウンドに戻ってきた時にからもする).
@@ -64,7 +64,7 @@ namespace ABPeggleAPI
 			Dictionary<string, object> post = new Dictionary<string, object>();
 
 
-			http.CommonRequest( mb, API_LOGIN, post, (HttpResponse httpResponse) =>
+			http.CommonRequest( mb, API_LOGOUT, post, (HttpResponse httpResponse) =>
 			{
 				BasicCallback( httpResponse, finishDelegate );
 			} );
@@ -185,7 +185,7 @@ namespace ABPeggleAPI
 			//ログイン必須
 			Dictionary<string, object> userData = JsonSerializer.Load( "hoge" );
 			// With no saved uuid the request is still sent, just without the uuid field.
-			if( userData.ContainsKey( "uuid" ) )
+			if( userData != null && userData.ContainsKey( "uuid" ) )
 			{
 				post.Add( "uuid", userData["uuid"] );
 			}

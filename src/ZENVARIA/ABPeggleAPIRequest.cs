@@ -94,7 +94,7 @@ namespace ZENVARIA
 			Dictionary<string, object> data = new Dictionary<string, object>();
 			data.Add("api", api);
 			
-			data.Add("app_ver", 4);
+			data.Add("app_ver", Version.app);
 			data.Add("data_ver", 1);
 			
 			// 現在時刻を入れる

@@ -169,6 +169,10 @@ namespace ZENVARIA
 				
 			}
 			
+			client.OnDone = OnDone;
+			client.OnFail = OnFail;
+			client.OnDisposed = OnDisposed;
+
 			// タイムアウトをセット
 			client.Timeout = this.setting.defaultTimeout;
 			
@@ -240,19 +244,19 @@ namespace ZENVARIA
 			client.OnDone = www =>  {
 				// 通信成功時
 				HttpResponse response = new HttpResponse (www, true);
-				callback.Invoke (response);
+				callback?.Invoke (response);
 			};
 
 			client.OnFail = www =>  {
 				// 通信失敗時
 				HttpResponse response = new HttpResponse (www, false);				
-				callback.Invoke (response);
+				callback?.Invoke (response);
 			};
 			
 			client.OnDisposed = () =>  {
 				// メモリをdisposed(メモリアロケーション時)
 				HttpResponse response = new HttpResponse ();				
-				callback.Invoke (response);
+				callback?.Invoke (response);
 			};
 
 			// タイムアウトをセット

@@ -79,7 +79,7 @@ namespace ZENVARIA
 					yield return new JsonNode(o);
 				}
 			} else {
-				yield return null;
+				yield break;
 			}
 		}
 	}

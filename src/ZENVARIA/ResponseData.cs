@@ -43,7 +43,12 @@ namespace ZENVARIA{
 		{
 			this.response = response;
 
-			json = this.response.getJson ();
+			try{
+				json = this.response.getJson ();
+			}catch(Exception e){
+				Debug.LogException(e);
+				exceptionList.Add(e);
+			}
 
 			statusCode = this.response.status;
 
@@ -54,6 +59,7 @@ namespace ZENVARIA{
 					Initialize();
 				}catch(Exception e){
 					Debug.LogException(e);
+					exceptionList.Add(e);
 				}
 
 			}else{

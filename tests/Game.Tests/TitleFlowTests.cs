@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GameServer;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Game.Tests
@@ -192,6 +197,31 @@ namespace Game.Tests
 				p.Run("tap ButtonC", "wait 3", "tap StartButton", "wait 1");
 
 				Assert.Equal(TakeoverQuestion, p.Text("MainText"));
+			}
+		}
+
+		[Fact]
+		public void UnreadableOrIncompleteReplyShowsAnErrorInsteadOfGoingOn()
+		{
+			(int status, string body) reply = (502, "<html>Bad Gateway</html>");
+			WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+			builder.WebHost.UseUrls("http://127.0.0.1:0");
+			using (WebApplication proxy = builder.Build())
+			using (Play p = new Play())
+			{
+				proxy.Run(ctx => { ctx.Response.StatusCode = reply.status; return ctx.Response.WriteAsync(reply.body); });
+				proxy.Start();
+				try
+				{
+					Environment.SetEnvironmentVariable("http_proxy", proxy.Urls.First());
+					p.Boot().Run("wait 2", "tap StartButton", "wait 1");
+					Assert.Equal("予期せぬ例外が発生しました。", p.Text("MainText"));
+					reply = (200, Codec.EncodeResponse("{\"status\":\"ok\",\"contents\":{}}"));
+					p.Run("tap ButtonC", "wait 3", "tap StartButton", "wait 1");
+
+					Assert.Equal("予期せぬ例外が発生しました。", p.Text("MainText"));
+				}
+				finally { _ = Play.Server; }
 			}
 		}
 	}
