@@ -92,11 +92,11 @@ public class BulletSaverMove : MonoBehaviourBase
         else if (ratio < 0.1f) //割合が0.1より小さくなると
         {
             // At ratio 0.05 the value is 0.5, so the correction is Lerp(1, 0.1, 0.5) = 0.55.
-            // Beyond either end it stays at 1 until the bar turns.
+            // Beyond either end it stays at 0.1 until the bar turns.
             float value = (0.1f - ratio) / 0.1f;
             if (ratio < 0.0f)
             {
-                value = 0.0f;   //動作割合({0 -> 1})が0を下回るとvalueへ0を代入する
+                value = 1.0f;   //動作割合({0 -> 1})が0を下回るとvalueへ1を代入する
             }
 
             dirSpeedCorrection = Mathf.Lerp(1.0f, 0.1f, value);

@@ -87,8 +87,8 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 		// while inactive.
 		foreach (var element in stageElementDestroyReserveList)
 		{
-			// A reserved element destroyed before this point throws here.
-			element.gameObject.SetActive(false);
+			// A reserved element may have destroyed itself since.
+			if (element != null) element.gameObject.SetActive(false);
 		}
 
 		// リストから遅延破壊した配置物を削除

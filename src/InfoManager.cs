@@ -1010,8 +1010,8 @@ public class UserInfo
 
         try
         {
-        // current_time only arrives when hearts are not full; when it is missing, this block is
-        // skipped and heartCureEndTimeLocal and heartCountOnLastAccess keep their previous values.
+        // current_time only arrives when hearts are not full; when it is missing, the hearts are
+        // full as of now.
         currentTime = (int)user_base["current_time"].Get<long>();
         int diff = (int)UnixTime.Now () - currentTime;
         Debug.Log("[UTIME]Diff:" + diff + "  Local:" + UnixTime.Now() + "  Server:" + currentTime);
@@ -1019,7 +1019,10 @@ public class UserInfo
         // 990 gives diff 10, so a server end time of 2200 becomes local 2210.
         heartCureEndTimeLocal = heartCureEndTime + diff;
         heartCountOnLastAccess = heart;
-        }catch (System.Exception){ } // ハートが回復し満タンの場合、current_timeは届かない
+        }catch (System.Exception){ // ハートが回復し満タンの場合、current_timeは届かない
+        heartCureEndTimeLocal = (int)UnixTime.Now ();
+        heartCountOnLastAccess = heart;
+        }
 
 		itemBulletPlusCount = (int)user_base ["item1_num"].Get<long> ();
 		itemSkillPlusCount = (int)user_base ["item2_num"].Get<long> ();

@@ -334,8 +334,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     /// </summary>
     public void StopBGMImmediately()
     {
-        fadeInCoroutine = null;
-        fadeOutCoroutine = null;
+        StopFadeIn();
+        StopFadeOut();
 
         foreach(AudioSource source in bgmAudioSourceArray)
         {

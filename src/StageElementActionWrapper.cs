@@ -138,7 +138,7 @@ public class StageElementActionWrapper
 				break;
 			default:
 				Debug.LogError("AddComponent()が未実装のアクションタイプ「" + this.actionType.ToString() + "」です");
-				break;
+				return;
 		}
 
 		// The same guid goes on both the wrapper and the component, keeping them paired.

@@ -49,7 +49,7 @@ public class StageElementAttributeSubtractionTurn : StageElementAttributeAbstrac
 	/// そのあと、他からアクセスされたときに、
 	/// 初期化されてないなら初期化する
 	/// </summary>
-	void Initialize()
+	protected void Initialize()
 	{
 		if(isInitialized){
 			return;

@@ -13,6 +13,7 @@ public class StageElementAttributeTimeBomb : StageElementAttributeSubtractionTur
     public void AddRemainingTurn(int addTurn)
     {
         // There is no upper cap here, unlike the lower clamp in Countdown.
+        Initialize();
         RemainingTurn += addTurn;
     }
 }

@@ -119,7 +119,7 @@ public class StageElementCollidable : StageElementBase
 				// in this order wins.
 				myCollider2D = gameObject.GetComponent<CircleCollider2D>();
 				// The type is set even when the lookup returns null; the next branch overwrites
-				// it, and after the edge check a missing collider leaves the type at Edge.
+				// it, and a missing collider sets it back to None below.
 				collider2DType = Collider2DType.Circle;
 			}
 
@@ -147,6 +147,7 @@ public class StageElementCollidable : StageElementBase
 		if (this.myCollider2D == null)
 		{
 			Debug.LogWarning("Collider2Dを持っていないGameObjectです");
+			collider2DType = Collider2DType.None;
 		}
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 using System.Linq;
 
@@ -65,10 +66,8 @@ public class StageElementManager : SingletonMonoBehaviour<StageElementManager>
 			GameObject prefab = SingletonMonoBehaviour<StageElementPrefabStore>.Instance.GetPrefab(prefabType);
 
 			// プレハブの生成場所・回転
-			Vector2 position = new Vector2(float.Parse(splittedData[1]), float.Parse(splittedData[2]));
-			// Float parsing uses the current culture, so a decimal point may not parse under a
-			// locale that uses a comma.
-			Vector3 angles = new Vector3(float.Parse(splittedData[3]), float.Parse(splittedData[4]), float.Parse(splittedData[5]));
+			Vector2 position = new Vector2(float.Parse(splittedData[1], CultureInfo.InvariantCulture), float.Parse(splittedData[2], CultureInfo.InvariantCulture));
+			Vector3 angles = new Vector3(float.Parse(splittedData[3], CultureInfo.InvariantCulture), float.Parse(splittedData[4], CultureInfo.InvariantCulture), float.Parse(splittedData[5], CultureInfo.InvariantCulture));
 
 			// 生成
 			Quaternion quat = new Quaternion();

@@ -64,9 +64,7 @@ public abstract class StageElementOnHitExceptBulletAbstract : MonoBehaviourBase
 		// メソッドを登録
 		if(collidableComponent != null)
 		{
-			// This registers into the bullet-hit list, so this handler runs on bullet hits rather
-			// than on other hits.
-			collidableComponent.AddOnHitBulletMethod(OnHitExceptBullet);
+			collidableComponent.AddOnHitExceptBulletMethod(OnHitExceptBullet);
 		}
 	}
 }

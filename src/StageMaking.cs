@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class StageMaking : MonoBehaviour
 {
@@ -56,17 +57,17 @@ public class StageMaking : MonoBehaviour
 					break;
 			}
 
-			str += Block[i].transform.position.x.ToString("F3");
+			str += Block[i].transform.position.x.ToString("F3", CultureInfo.InvariantCulture);
 			str += ",";
-			str += Block[i].transform.position.y.ToString("F3");
+			str += Block[i].transform.position.y.ToString("F3", CultureInfo.InvariantCulture);
 			//ここから回転
 			str += ",";
 			// Euler angles come back in the 0 to 360 range.
-			str += Block[i].transform.rotation.eulerAngles.x.ToString("F3");
+			str += Block[i].transform.rotation.eulerAngles.x.ToString("F3", CultureInfo.InvariantCulture);
 			str += ",";
-			str += Block[i].transform.rotation.eulerAngles.y.ToString("F3");
+			str += Block[i].transform.rotation.eulerAngles.y.ToString("F3", CultureInfo.InvariantCulture);
 			str += ",";
-			str += Block[i].transform.rotation.eulerAngles.z.ToString("F3");
+			str += Block[i].transform.rotation.eulerAngles.z.ToString("F3", CultureInfo.InvariantCulture);
 			// The last row gets no line break because WriteLine adds one.
 			if (i == Block.Length - 1) 	continue;
 			str += "\r\n";

@@ -60,6 +60,7 @@ public class StageSelectHeartChargeAdButton : ButtonBase
         else
         {
             Debug.LogWarning("V4VC FAILED!");
+            isPlaying = false;
             SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("広告動画再生報酬の獲得に失敗しました");
         }
     }
@@ -76,6 +77,7 @@ public class StageSelectHeartChargeAdButton : ButtonBase
             GameObject.Find("Canvas").GetComponent<MonoBehaviour>(),
             (ZENVARIA.ResponseData rd) =>
             {
+                isPlaying = false;
                 GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
                 SingletonMonoBehaviour<LoadingIndicatorManager>.Instance.EndLoad();
 

@@ -79,6 +79,8 @@ public class iTweenToEx : MonoBehaviour
 	/// </summary>
 	void AnimStart(Param param)
 	{
+		// A parallel step hands the chain on to the next step at once; the last step waits for its completion.
+		bool waitComplete = !param.isNextParallel || IsOutboundIndex(currentIndex + 1);
 		if( param.type == Param.Type.Position ){
 			Hashtable setting = new Hashtable();
 			setting.Add("x", param.end.x);
@@ -90,7 +92,7 @@ public class iTweenToEx : MonoBehaviour
 			setting.Add("islocal", true);
 			// The tween calls CompleteHandler by name through SendMessage, so renaming that method
 			// breaks the chain.
-			setting.Add("oncomplete", "CompleteHandler");
+			if( waitComplete ) setting.Add("oncomplete", "CompleteHandler");
 			iTween.MoveTo(this.gameObject, setting);
 		}
 		else if( param.type == Param.Type.Rotation ){
@@ -102,12 +104,12 @@ public class iTweenToEx : MonoBehaviour
 			setting.Add("looptype", param.loopType);
 			setting.Add("easetype", param.easeType);
 			setting.Add("islocal", true);
-			setting.Add("oncomplete", "CompleteHandler");
+			if( waitComplete ) setting.Add("oncomplete", "CompleteHandler");
 			iTween.RotateTo(this.gameObject, setting);
 		}
 		
 		// 並行指定の場合は次のアニメも続けて開始する
-		if (param.isNextParallel){
+		if (!waitComplete){
 			StartNextAnim();
 		}		
 	}
@@ -117,8 +119,6 @@ public class iTweenToEx : MonoBehaviour
 	/// </summary>
 	void StartNextAnim()
 	{
-		// Goes by currentIndex, which parallel starts have already moved forward; a completion can
-		// therefore start a step after the one that just finished.
 		int nextIndex = currentIndex + 1;
 		if(IsOutboundIndex(nextIndex))
 		{			

@@ -33,7 +33,7 @@ namespace UnityEngineExtra
 			// 自分を消すと良いと思う。
 
 			transform.DetachChildren();
-			Destroy(gameObject);
+			DestroyImmediate(gameObject);
 			// Cleared so the next Instance access finds or creates a fresh holder.
 			instance = null;
 		}

@@ -377,7 +377,7 @@ public static class Api
 	{
 		var u = c.User;
 		long now = c.Now;
-		return new() {
+		var userBase = new Dictionary<string, object> {
 			["user_id"] = u.UserId,
 			["user_name"] = u.UserName,
 			["next_stage_idx"] = u.NextStageIdx,
@@ -387,13 +387,16 @@ public static class Api
 			["life_change_time"] = u.LifeChangeTime,
 			["life_cure_end_time"] = Math.Max(u.LifeCureEnd, now),
 			["life_cure_time"] = c.S.HeartCureSeconds,
-			["current_time"] = now,
 			["item1_num"] = u.Items[1],
 			["item2_num"] = u.Items[2],
 			["item3_num"] = u.Items[3],
 			["item4_num"] = u.Items[4],
 			["item5_num"] = u.Items[5],
 		};
+		// the client reads current_time only while hearts are curing; full hearts send none
+		if (c.Store.Hearts(u) < User.MaxHearts)
+			userBase["current_time"] = now;
+		return userBase;
 	}
 
 	static List<object> Shops (Call c)

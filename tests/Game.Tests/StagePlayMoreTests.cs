@@ -297,6 +297,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MusicStoppedAtOnceDuringACrossfadeLetsTheNextOnePlay()
+		{
+			using (Play p = new Play().Boot())
+			{
+				p.Run("wait 2");
+				GameSound.PlayBGM(GameSound.BGM.Select);
+				SoundManager.Instance.StopBGMImmediately();
+				GameSound.PlayBGM(GameSound.BGM.StageBoss);
+				p.Run("wait 2");
+
+				AudioSource playing = p.Find("BGM").GetComponents<AudioSource>().Single(s => s.isPlaying);
+				Assert.Equal(GameSound.GetAudioClipName(GameSound.BGM.StageBoss), playing.clip.name);
+			}
+		}
+
+		[Fact]
 		public void ABonusZoneScoresFlatAndPickupsGiveABulletAndASkill()
 		{
 			using (Play p = new Play())
