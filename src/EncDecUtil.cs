@@ -51,7 +51,6 @@ public struct EncDecUtil
 	/// <param name="key">キー</param>
 	public static byte[] XOR (byte[] data, string key)
 	{
-		byte[] keyBytes = Encoding.ASCII.GetBytes (key);
 		byte[] retVal = new byte[data.Length];
 
 		int j = 0;

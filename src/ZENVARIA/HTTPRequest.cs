@@ -87,7 +87,7 @@ namespace ZENVARIA
 			
 			string[] list = new string[data.Count];
 			int i = 0;
-			foreach (var pair in (Dictionary<string, string>)data){
+			foreach (var pair in data){
 				list[i] = string.Format("{0}={1}", Uri.EscapeUriString(pair.Key), Uri.EscapeUriString(pair.Value));
 				i++;
 			}
