@@ -50,91 +50,91 @@ public class StageElementActionWrapper
 		switch (this.actionType)
 		{
 			case StageElementActionType.KillBullet:
-				actionComponent = (StageElementActionKillBullet)gameObject.AddComponent<StageElementActionKillBullet>();
+				actionComponent = gameObject.AddComponent<StageElementActionKillBullet>();
 				break;
 			case StageElementActionType.Suicide: 
-				actionComponent = (StageElementActionSuicide)gameObject.AddComponent<StageElementActionSuicide>();
+				actionComponent = gameObject.AddComponent<StageElementActionSuicide>();
 				break;
 			case StageElementActionType.SuicideDelay:
-				actionComponent = (StageElementActionSuicideDelay)gameObject.AddComponent<StageElementActionSuicideDelay>();
+				actionComponent = gameObject.AddComponent<StageElementActionSuicideDelay>();
 				break;
 			case StageElementActionType.ReceiveDamage:
-				actionComponent = (StageElementActionReceiveDamage)gameObject.AddComponent<StageElementActionReceiveDamage>();
+				actionComponent = gameObject.AddComponent<StageElementActionReceiveDamage>();
 				break;
 			case StageElementActionType.AddBulletRestCount:
-				actionComponent = (StageElementActionAddBulletRestCount)gameObject.AddComponent<StageElementActionAddBulletRestCount>();
+				actionComponent = gameObject.AddComponent<StageElementActionAddBulletRestCount>();
 				break;
 			case StageElementActionType.ChangeColor: 
-				actionComponent = (StageElementActionChangeColor)gameObject.AddComponent<StageElementActionChangeColor>();
+				actionComponent = gameObject.AddComponent<StageElementActionChangeColor>();
 				break;
 			case StageElementActionType.ChangeSwitchState: 
-				actionComponent = (StageElementActionChangeSwitchState)gameObject.AddComponent<StageElementActionChangeSwitchState>();
+				actionComponent = gameObject.AddComponent<StageElementActionChangeSwitchState>();
 				break;
 			case StageElementActionType.HideSwitchChangeState:
-				actionComponent = (StageElementActionHideSwitchChangeState)gameObject.AddComponent<StageElementActionHideSwitchChangeState>();
+				actionComponent = gameObject.AddComponent<StageElementActionHideSwitchChangeState>();
 				break;
 			case StageElementActionType.HideSwitchChangeStateToHide:
-				actionComponent = (StageElementActionHideSwitchChangeStateToHide)gameObject.AddComponent<StageElementActionHideSwitchChangeStateToHide>();
+				actionComponent = gameObject.AddComponent<StageElementActionHideSwitchChangeStateToHide>();
 				break;
 			case StageElementActionType.AddBonusScore: 
-				actionComponent = (StageElementActionAddBonusScore)gameObject.AddComponent<StageElementActionAddBonusScore>();
+				actionComponent = gameObject.AddComponent<StageElementActionAddBonusScore>();
 				break;
 			case StageElementActionType.AddSkillRestCount:
-				actionComponent = (StageElementActionAddSkillRestCount)gameObject.AddComponent<StageElementActionAddSkillRestCount>();
+				actionComponent = gameObject.AddComponent<StageElementActionAddSkillRestCount>();
 				break;
 			case StageElementActionType.GetBonusTrophy:
-				actionComponent = (StageElementActionGetBonusTrophy)gameObject.AddComponent<StageElementActionGetBonusTrophy>();
+				actionComponent = gameObject.AddComponent<StageElementActionGetBonusTrophy>();
 				break;
 			case StageElementActionType.FlashingSprite:
-				actionComponent = (StageElementActionFlashingSprite)gameObject.AddComponent<StageElementActionFlashingSprite>();
+				actionComponent = gameObject.AddComponent<StageElementActionFlashingSprite>();
 				break;
 			case StageElementActionType.PlaySEIndex0:
-				actionComponent = (StageElementActionPlaySEIndex0)gameObject.AddComponent<StageElementActionPlaySEIndex0>();
+				actionComponent = gameObject.AddComponent<StageElementActionPlaySEIndex0>();
 				break;
 			case StageElementActionType.PlaySEIndex1:
-				actionComponent = (StageElementActionPlaySEIndex1)gameObject.AddComponent<StageElementActionPlaySEIndex1>();
+				actionComponent = gameObject.AddComponent<StageElementActionPlaySEIndex1>();
 				break;
 			case StageElementActionType.WarpZoneSend:
-				actionComponent = (StageElementActionWarpZoneSend)gameObject.AddComponent<StageElementActionWarpZoneSend>();
+				actionComponent = gameObject.AddComponent<StageElementActionWarpZoneSend>();
 				break;
 			case StageElementActionType.SubtrationTurn:
-				actionComponent = (StageElementActionSubtrationTurn)gameObject.AddComponent<StageElementActionSubtrationTurn>();
+				actionComponent = gameObject.AddComponent<StageElementActionSubtrationTurn>();
 				break;
 			case StageElementActionType.GameOver:
-				actionComponent = (StageElementActionGameOver)gameObject.AddComponent<StageElementActionGameOver>();
+				actionComponent = gameObject.AddComponent<StageElementActionGameOver>();
 				break;
 			case StageElementActionType.ParticleTestExplosion:
-				actionComponent = (StageElementActionParticleTestExplosion)gameObject.AddComponent<StageElementActionParticleTestExplosion>();
+				actionComponent = gameObject.AddComponent<StageElementActionParticleTestExplosion>();
 				break;
 			case StageElementActionType.ParticleTestExplosion2:
-				actionComponent = (StageElementActionParticleTestExplosion2)gameObject.AddComponent<StageElementActionParticleTestExplosion2>();
+				actionComponent = gameObject.AddComponent<StageElementActionParticleTestExplosion2>();
 				break;
 			case StageElementActionType.BumperMPE:
-				actionComponent = (StageElementActionBumperMPE)gameObject.AddComponent<StageElementActionBumperMPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionBumperMPE>();
 				break;
 			case StageElementActionType.FlameMPE:
-				actionComponent = (StageElementActionFlameMPE)gameObject.AddComponent<StageElementActionFlameMPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionFlameMPE>();
 				break;
 			case StageElementActionType.BombMPE:
-				actionComponent = (StageElementActionBombMPE)gameObject.AddComponent<StageElementActionBombMPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionBombMPE>();
 				break;
 			case StageElementActionType.SkillPlusMPE:
-				actionComponent = (StageElementActionSkillPlusMPE)gameObject.AddComponent<StageElementActionSkillPlusMPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionSkillPlusMPE>();
 				break;
 			case StageElementActionType.SaveBulletOPE:
-				actionComponent = (StageElementActionSaveBulletOPE)gameObject.AddComponent<StageElementActionSaveBulletOPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionSaveBulletOPE>();
 				break;
 			case StageElementActionType.SmallThunderOPE:
-				actionComponent = (StageElementActionSmallThunderOPE)gameObject.AddComponent<StageElementActionSmallThunderOPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionSmallThunderOPE>();
 				break;
 			case StageElementActionType.SkullCPE:
-				actionComponent = (StageElementActionSkullCPE)gameObject.AddComponent<StageElementActionSkullCPE>();
+				actionComponent = gameObject.AddComponent<StageElementActionSkullCPE>();
 				break;
 			case StageElementActionType.BulletPlusUIE:
-				actionComponent = (StageElementActionBulletPlusUIE)gameObject.AddComponent<StageElementActionBulletPlusUIE>();
+				actionComponent = gameObject.AddComponent<StageElementActionBulletPlusUIE>();
 				break;
 			case StageElementActionType.SkillPlusUIE:
-				actionComponent = (StageElementActionSkillPlusUIE)gameObject.AddComponent<StageElementActionSkillPlusUIE>();
+				actionComponent = gameObject.AddComponent<StageElementActionSkillPlusUIE>();
 				break;
 			default:
 				Debug.LogError("AddComponent()が未実装のアクションタイプ「" + this.actionType.ToString() + "」です");
