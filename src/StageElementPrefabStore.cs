@@ -99,7 +99,6 @@ public class StageElementPrefabStore : SingletonMonoBehaviour<StageElementPrefab
 	public GameObject GetPrefab(int type)
 	{
 		// Any integer is cast without a range check; a value that matches no type gives null.
-		GameObject result = GetPrefab((StageElementPrefabType)type);
-		return result;
+		return GetPrefab((StageElementPrefabType)type);
 	}
 }
