@@ -308,8 +308,8 @@ public class StageElementManager : SingletonMonoBehaviour<StageElementManager>
 		StageElementBase result =null;
 		foreach(StageElementBase element in stageElementList)
 		{
-			var isPrison = element.GetIsCurrentStateEnable() && element.GetIsContainedBoss();
-			if(isPrison)
+			var isBoss = element.GetIsCurrentStateEnable() && element.GetIsContainedBoss();
+			if(isBoss)
 			{
 				result = element;
 			}
@@ -357,10 +357,10 @@ public class StageElementManager : SingletonMonoBehaviour<StageElementManager>
 		foreach(StageElementBase element in this.stageElementList)
 		{
 			// Returns one component per element at most, even if an element carries several of T.
-			T elementN = element.GetComponent<T>();
-			if(elementN != null)
+			T component = element.GetComponent<T>();
+			if(component != null)
 			{
-				result.Add(elementN);
+				result.Add(component);
 			}
 		}
 		return result;
