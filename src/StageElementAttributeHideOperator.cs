@@ -53,9 +53,9 @@ public class StageElementAttributeHideOperator : StageElementAttributeAbstract
 		{
             GameSound.PlaySE(GameSound.SE.HideSwitch);
 
-			foreach (var obj2 in hideOperateToHideTargetList) {
-				if( obj2 == null ) continue;
-				var elementList = obj2.GetComponentsInChildren<StageElementBase>(true);
+			foreach (var obj in hideOperateToHideTargetList) {
+				if( obj == null ) continue;
+				var elementList = obj.GetComponentsInChildren<StageElementBase>(true);
 				
 				foreach (var element in elementList) {
 					if( element &&(element.CurrentState == StageElementBase.State.Enable) ){
