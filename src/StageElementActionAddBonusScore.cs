@@ -10,8 +10,8 @@ public class StageElementActionAddBonusScore : StageElementActionAbstract
 	{
         // Requires a StageElementAttributeBonusScore on this same GameObject; GetComponent
         // otherwise returns null.
-        StageElementAttributeBonusScore StageElementAttributeBonusScore = GetComponent<StageElementAttributeBonusScore>();
+        StageElementAttributeBonusScore bonusScore = GetComponent<StageElementAttributeBonusScore>();
         
-        StageElementAttributeBonusScore.AddBonusScore();
+        bonusScore.AddBonusScore();
 	}
 }

@@ -7,8 +7,8 @@ public class StageElementActionReceiveDamage : StageElementActionAbstract
 		// The opponent must carry SendDamage. The computed damage and its type pass to this
 		// element's base.
 		SendDamage sendDamage = UnityUtil.GetSafeComponent<SendDamage>(arg.opponentGameObject);
-		int calcSendDamageFromAttack = sendDamage.CalcSendDamageFromAttack();
+		int damage = sendDamage.CalcSendDamageFromAttack();
 		DamageType damageType = sendDamage.damageType;
-		UnityUtil.GetSafeComponent<StageElementBase>(gameObject).ReceiveDamage(calcSendDamageFromAttack, damageType);
+		UnityUtil.GetSafeComponent<StageElementBase>(gameObject).ReceiveDamage(damage, damageType);
 	}
 }
