@@ -167,12 +167,12 @@ public class CharacterData {
 	/// Each rank is expected in 1 to 6; for example ranks (4, 5, 3) give life 0, technique 200 and
 	/// volume 0.91.
 	/// </summary>
-	private void InitializeByRank(string name, int life, int techniqueRank, int volumeRank) {
-		this.lifeRank = life;
+	private void InitializeByRank(string name, int lifeRank, int techniqueRank, int volumeRank) {
+		this.lifeRank = lifeRank;
 		this.techniqueRank = techniqueRank;
 		this.volumeRank = volumeRank;
 	
-		Initialize(name, CalcLifeByRank(life), CalcTechniqueByRank(techniqueRank), CalcVolumeByRank(volumeRank));
+		Initialize(name, CalcLifeByRank(lifeRank), CalcTechniqueByRank(techniqueRank), CalcVolumeByRank(volumeRank));
 	}
 	
 	/// <summary>
