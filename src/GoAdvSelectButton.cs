@@ -21,8 +21,8 @@ public class GoAdvSelectButton : ButtonBase
         GameObject.Find("Canvas").transform.FindChild("ChangeSceneFilterRoot").gameObject.SetActive(true);
         yield return new WaitForSeconds(1.0f);
 
-        var ssdo = GameObject.Find("SceneStrideData");
-        sceneStrideData = ssdo.GetComponent<SceneStrideData>();
+        var sceneStrideDataObject = GameObject.Find("SceneStrideData");
+        sceneStrideData = sceneStrideDataObject.GetComponent<SceneStrideData>();
         if (sceneStrideData != null)
         {
 // ステージ番号
