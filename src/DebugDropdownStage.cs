@@ -25,9 +25,9 @@ public class DebugDropdownStage : MonoBehaviour
         foreach (StageInfo stageInfo in InfoManager.Instance.StageInfoList)
         {
             // ステージ番号.
-            Dropdown.OptionData characterOption = 
+            Dropdown.OptionData stageOption = 
                 new Dropdown.OptionData("" + stageInfo.stageNumber) ;
-            dropdown.options.Add(characterOption);
+            dropdown.options.Add(stageOption);
         }
     }
 
