@@ -84,9 +84,9 @@ public class GenericPopupWindowRoot : MonoBehaviourBase
 	}
 	
 	
-	public void SetMainTextString(string title)
+	public void SetMainTextString(string text)
 	{
-		mainText.text = title;
+		mainText.text = text;
 	}
 	
 	

@@ -107,8 +107,8 @@ public class PopupWindowRoot : MonoBehaviour {
 
 	// メッセージの設定
 	// 引数：配置する文字列
-	public void SetMainTextString(string title) {
-		mainText.text = title;
+	public void SetMainTextString(string text) {
+		mainText.text = text;
 	}
 
 	// ボタンタイプの設定
