@@ -511,18 +511,18 @@ public class InfoManager
 	{
 		int trophyCount = 0;
 		foreach (StageInfo stageInfo in stageInfoList) {
-			bool flag = false;
+			bool hasTrophy = false;
 			if (trophyType == 0) {
 				// 金
-				flag = stageInfo.trophyGold;
+				hasTrophy = stageInfo.trophyGold;
 			} else if (trophyType == 1) {
 				// 銀
-				flag = stageInfo.trophySilver;
+				hasTrophy = stageInfo.trophySilver;
 			} else if (trophyType == 2) {
 				// 銅
-				flag = stageInfo.trophyBronze;
+				hasTrophy = stageInfo.trophyBronze;
 			}
-			trophyCount += flag ? 1 : 0;
+			trophyCount += hasTrophy ? 1 : 0;
 		}
 		return trophyCount;
 	}
@@ -788,25 +788,25 @@ public class StageInfo
 	/// </summary>
 	public bool IsUnlockedCharacter (CharacterData.Id charaId)
 	{
-		bool flag = false;
+		bool isUnlocked = false;
 
 		// 初期キャラ
-		flag |= (charaId == defaultCharaId);
+		isUnlocked |= (charaId == defaultCharaId);
 		// 解放済みキャラ（キャラ購入とサーバセーブ済み情報）
-		flag |= InfoManager.Instance.UnlockCharacters.Contains (charaId);
+		isUnlocked |= InfoManager.Instance.UnlockCharacters.Contains (charaId);
 		// ユーザーのステージ進行状況
 		foreach (CharaInfo charaInfo in charaInfoList) {
 			// Flags are OR-combined, so any one source of unlock is enough and a later false
 			// cannot undo an earlier true.
-			flag |= charaId == charaInfo.charaId ? charaInfo.isUnlocked : false;
+			isUnlocked |= charaId == charaInfo.charaId ? charaInfo.isUnlocked : false;
 		}
 		// クリア済みだったら
 		if (isClear) {
 			// Free characters count as unlocked only after the stage is cleared.
-			flag |= InfoManager.Instance.FreeCharacters.Contains (charaId);
+			isUnlocked |= InfoManager.Instance.FreeCharacters.Contains (charaId);
 		}
 
-		return flag;
+		return isUnlocked;
 	}
 
 	/// <summary>
