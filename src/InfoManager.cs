@@ -839,12 +839,11 @@ public class StageInfo
 		}
 
 		// HH:mm:ss
-		long curRestSecc = sec;
 		return string.Format (
 				"{0:00}:{1:00}:{2:00}", 
-				(curRestSecc / 60 / 60),
-				(curRestSecc / 60 % 60),
-				(curRestSecc % 60));
+				(sec / 60 / 60),
+				(sec / 60 % 60),
+				(sec % 60));
 	}
     
     /// <summary>
