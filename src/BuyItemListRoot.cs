@@ -28,7 +28,7 @@ public class BuyItemListRoot : MonoBehaviour
 		for (int index = 0; index < list.Count; index++)
 		{
 			GameObject source = base.transform.FindChild("BuyItemListScrollView").FindChild("Content").FindChild("BuyItemListNodeSource").gameObject;
-			GameObject node = UnityEngine.Object.Instantiate(source) as GameObject;
+			GameObject node = UnityEngine.Object.Instantiate(source);
 			node.transform.SetParent(source.transform.parent);
 			node.transform.localPosition = source.transform.localPosition;
 			node.transform.localScale = source.transform.localScale;
