@@ -88,7 +88,7 @@ public class AccountTakeoverScene:MonoBehaviour
 													
 													PopupWindowManager.Instance.Show("引き継ぎに成功しました。 タイトルに戻ります。", 
 													                                 PopupWindowRoot.Type.Ok,
-													                                 0,
+													                                 PopupWindowRoot.ATTR_BIT_DEFAULT,
 													                                 new PopupWindowRoot.ButtonDelegateObject( PopupWindowRoot.ButtonType.Ok , ()=>{ 
 															GameObject.Find("Canvas").transform.FindChild("ChangeSceneFilterRoot").gameObject.SetActive(true);
 															Application.LoadLevel("StartScene"); 

@@ -80,7 +80,7 @@ public class BuyItemListNode : MonoBehaviour
 		else
 		{
 			string text = "金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:" + InfoManager.Instance.UserInfo.GemSum;
-			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.OkCancel, 0, new PopupWindowRoot.ButtonDelegateObject[]
+			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.OkCancel, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[]
 			{
 				new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate
 				{
@@ -106,7 +106,7 @@ public class BuyItemListNode : MonoBehaviour
 					this.good.name,
 					"」と交換しました"
 				});
-				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 				InfoManager.Instance.SetUserBase(rd.Contents);
 				InfoManager.Instance.SetShops(rd.Contents);
 				// Inside a game scene, items already used this round are subtracted from the

@@ -540,7 +540,7 @@ public class InfoManager
 		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show (
 				msg,
 				PopupWindowRoot.Type.Ok,
-				0,
+				PopupWindowRoot.ATTR_BIT_DEFAULT,
 				new PopupWindowRoot.ButtonDelegateObject[] {
 					new PopupWindowRoot.ButtonDelegateObject (
 						PopupWindowRoot.ButtonType.Ok,
