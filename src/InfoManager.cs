@@ -383,7 +383,6 @@ public class InfoManager
 	{
 		try {
 			// スマホのみステージ情報（仮）
-			JsonNode jn_user_stages = contents ["user_stages"];
 
 			// ユーザーステージ情報
 			foreach (JsonNode jn_user_stage in contents ["user_stages"]) {
