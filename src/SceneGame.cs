@@ -278,7 +278,7 @@ public class SceneGame : SingletonMonoBehaviour<SceneGame>
                         Time.timeScale = 1.0f;
                     
                     // Item usage is saved only between shots or at result, and only when a flame
-                    // bullet was used since the last save.
+                    // bullet or dynamite was used since the last save.
                     this.UpdateUseItemLocalData();
 
                     // 毎度分のゴーストを手繰る
@@ -579,7 +579,7 @@ public class SceneGame : SingletonMonoBehaviour<SceneGame>
                 prefab = bonusBronzePrefab;
             }
 
-            GameObject bonusGameObj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            GameObject bonusGameObj = UnityEngine.Object.Instantiate(prefab);
             bonusGameObj.transform.position = pos;
             bonusGameObjList.Add(bonusGameObj);
         }
@@ -761,11 +761,11 @@ public class SceneGame : SingletonMonoBehaviour<SceneGame>
                 SingletonMonoBehaviour<BulletManager>.Instance.BulletRestCount += isAd ? 1 : 3;
             }
 
-            stage.AddTimeBombRemaingTurn((int)(isAd ? 1 : 3));
+            stage.AddTimeBombRemaingTurn(isAd ? 1 : 3);
         }
         else
         {
-            SingletonMonoBehaviour<BulletManager>.Instance.BulletRestCount += (int)(isAd ? 1 : 3);
+            SingletonMonoBehaviour<BulletManager>.Instance.BulletRestCount += isAd ? 1 : 3;
         }
         this.goFailedDelayTime = goFailedDelayTimeMax;
         GameObject.Find("Canvas").transform.FindChild("FailedRoot").gameObject.SetActive(false);
