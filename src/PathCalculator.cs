@@ -61,11 +61,8 @@ public class PathCalculator : MonoBehaviourBase {
 		float addPosXValue = addForceVectorX * Time.fixedDeltaTime;
 		float addPosYValue = addForceVectorY * Time.fixedDeltaTime;
 		
-		float startPosXValue = startPosX;
-		float startPosYValue = startPosY;
-		
-		float resultPosX = addPosXValue * t + startPosXValue;
-		float resultPosY = -0.5f * gravityValue * Mathf.Pow(t,2) + addPosYValue * t + startPosYValue;
+		float resultPosX = addPosXValue * t + startPosX;
+		float resultPosY = -0.5f * gravityValue * Mathf.Pow(t,2) + addPosYValue * t + startPosY;
 		
 		
 		return new Vector2(resultPosX,resultPosY);
