@@ -19,9 +19,9 @@ public class PrecedingSceneGame : MonoBehaviourBase {
 		GameObject Canvas = GameObject.Find ("Canvas");
 
 		Transform root = Canvas.transform.FindChild ("StartSceneFilterRoot");
-		GameObject gameObject = root.gameObject;
+		GameObject startSceneFilterRootObj = root.gameObject;
 		// The filter is activated first so the scene stays covered while the setup below runs.
-		gameObject.SetActive (true);
+		startSceneFilterRootObj.SetActive (true);
 
 		Resources.UnloadUnusedAssets ();
 
@@ -75,9 +75,9 @@ public class PrecedingSceneGame : MonoBehaviourBase {
             Canvas = GameObject.Find("Canvas");
 
             root = Canvas.transform.FindChild("StartSceneFilterRoot");
-            gameObject = root.gameObject;
+            startSceneFilterRootObj = root.gameObject;
 
-            StartSceneFilterRoot startSceneFilterRoot = gameObject.GetComponent<StartSceneFilterRoot>();
+            StartSceneFilterRoot startSceneFilterRoot = startSceneFilterRootObj.GetComponent<StartSceneFilterRoot>();
 
             startSceneFilterRoot.StartFadeIn(1.5f);
         }
