@@ -40,38 +40,38 @@ public class ScoreRoot : MonoBehaviour
 		}
 		else
 		{
-			StageLocalDBDummyData dummyDataGameObj =
+			StageLocalDBDummyData dummyData =
 			    GameObject.Find( "StageLocalDBDummyData" ).GetComponent<StageLocalDBDummyData>();
-			broScore = dummyDataGameObj.broEmblemScore;
-			silScore = dummyDataGameObj.silEmblemScore;
-			golScore = dummyDataGameObj.golEmblemScore;
+			broScore = dummyData.broEmblemScore;
+			silScore = dummyData.silEmblemScore;
+			golScore = dummyData.golEmblemScore;
 		}
 
 		float baseGoldPosX = 82.0f;
 		float baseEmblemPosX = 380.0f;
 		// Emblems sit between x 82 and 380, a span of 298, placed by their share of the gold
 		// score; e.g. bronze 2500 of gold 10000 goes at 82 + 0.25 × 298 = 156.5.
-		float jawWidthEmblemPosX = baseEmblemPosX - baseGoldPosX;
+		float emblemPosXRange = baseEmblemPosX - baseGoldPosX;
 		float posX = 0.0f;
 
 	    GameObject emblemWorkObj = null;
 
 		// bro
-		posX = (float)broScore / (float)golScore * jawWidthEmblemPosX + baseGoldPosX;
+		posX = (float)broScore / (float)golScore * emblemPosXRange + baseGoldPosX;
 		emblemWorkObj = transform.FindChild( "EmblemBronzeSmallImage" ).gameObject;
 	    UnityUtil.ChangeRectTransformLocalPosition( emblemWorkObj, new Vector2(posX, -530) );
 		emblemWorkObj = transform.FindChild( "EmblemBronzeLineImage" ).gameObject;
 	    UnityUtil.ChangeRectTransformLocalPosition( emblemWorkObj, new Vector2(posX, -550) );
 
 		// sil
-		posX = (float)silScore / (float)golScore * jawWidthEmblemPosX + baseGoldPosX;
+		posX = (float)silScore / (float)golScore * emblemPosXRange + baseGoldPosX;
 		emblemWorkObj = transform.FindChild( "EmblemSilverSmallImage" ).gameObject;
 	    UnityUtil.ChangeRectTransformLocalPosition( emblemWorkObj, new Vector2(posX, -530) );
 		emblemWorkObj = transform.FindChild( "EmblemSilverLineImage" ).gameObject;
 	    UnityUtil.ChangeRectTransformLocalPosition( emblemWorkObj, new Vector2(posX, -550) );
 
 		// gol
-		posX = (float)golScore / (float)golScore * jawWidthEmblemPosX + baseGoldPosX;
+		posX = (float)golScore / (float)golScore * emblemPosXRange + baseGoldPosX;
 		emblemWorkObj = transform.FindChild( "EmblemGoldSmallImage" ).gameObject;
 	    UnityUtil.ChangeRectTransformLocalPosition( emblemWorkObj, new Vector2(posX, -530) );
 		emblemWorkObj = transform.FindChild( "EmblemGoldLineImage" ).gameObject;
