@@ -48,22 +48,22 @@ public class SetLineColider : MonoBehaviourBase
 	{
 		var result = new System.Collections.Generic.List<Vector2>();
 
-		var rise = new FanShaped();
+		var fanShaped = new FanShaped();
 		// The left corners are the right ones with x negated, so the outline is always symmetric
 		// about the local y axis and only the right side needs setting.
-		rise.SetValue(rightTopPos, new Vector2(rightTopPos.x * -1, rightTopPos.y), new Vector2(rightBottomPos.x * -1, rightBottomPos.y), rightBottomPos);
+		fanShaped.SetValue(rightTopPos, new Vector2(rightTopPos.x * -1, rightTopPos.y), new Vector2(rightBottomPos.x * -1, rightBottomPos.y), rightBottomPos);
 
 		// The loop is inclusive, so both ends are sampled: detail 10 gives t = 0, 0.1, … 1.0.
 		for (int i = 0; i <= detailLevelEdgeCollider2D; i++)
 		{
-			result.Add(rise.CalcOuterCircumferencePoint(i/(float)detailLevelEdgeCollider2D));
+			result.Add(fanShaped.CalcOuterCircumferencePoint(i/(float)detailLevelEdgeCollider2D));
 		}
 
 		// The inner arc runs in reverse so the chain returns along it without crossing. Detail 10
 		// gives 11 outer points, 11 inner points and a closing point, 23 in all.
 		for (int i = detailLevelEdgeCollider2D; i >= 0; i--)
 		{
-			result.Add(rise.CalcInternalCircumferencePoint(i/(float)detailLevelEdgeCollider2D));
+			result.Add(fanShaped.CalcInternalCircumferencePoint(i/(float)detailLevelEdgeCollider2D));
 		}
 		// EdgeCollider2D never joins its last point to its first, so the outline ends with
 		// rightTopPos.
