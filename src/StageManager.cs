@@ -6,7 +6,8 @@ using UnityEngine;
 public class StageManager : SingletonMonoBehaviour<StageManager>
 {
 	/// <summary>
-	/// Set after every collision or trigger of a collidable element; nothing shown resets it.
+	/// Set after every collision or trigger of a collidable element; Stage.Update clears it once it
+	/// has refreshed the target counts.
 	/// </summary>
 	private bool isChangedStageElement = false;
 	public bool IsChangedStageElement
