@@ -59,7 +59,7 @@ public class StageSelectCustomBGMRoot : MonoBehaviourBase
 	/// </summary>
 	private void CloneGameObject(GameObject src, int index)
 	{
-		GameObject dst = Instantiate(src) as GameObject;
+		GameObject dst = Instantiate(src);
 		dst.name = ToggleObjName + index;
 		dst.transform.parent = src.transform.parent;
 		dst.transform.localPosition = src.transform.localPosition;

@@ -37,7 +37,7 @@ public class StageSelectDynamicRoot : MonoBehaviour
 			GameObject stageButton = GameObject.Find("" + i);
 			if (null == stageButton)
 			{
-				stageButton = Instantiate(stageButtonSourceObj) as GameObject;
+				stageButton = Instantiate(stageButtonSourceObj);
 				stageButton.name = "" + i;
 				stageButton.transform.parent = stageButtonSourceObj.transform.parent;
 				stageButton.transform.localPosition = stageButtonSourceObj.transform.localPosition;
