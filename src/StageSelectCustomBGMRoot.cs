@@ -83,7 +83,7 @@ public class StageSelectCustomBGMRoot : MonoBehaviourBase
 		{
 			Dictionary<string, object> saveData = new Dictionary<string, object>();
 			saveData.Add("CBGM_USE", "0");
-			for (int i = 0; i < 7; ++i)
+			for (int i = 0; i < CustomBGM.MUSIC_MAX; ++i)
 			{
 				saveData.Add("CBGM_" + i, "0");
 			}
@@ -95,7 +95,7 @@ public class StageSelectCustomBGMRoot : MonoBehaviourBase
 	private void Save()
 	{
 		this.customBGMLoadResult.data["CBGM_USE"] = base.transform.FindChild("MainToggle").GetComponent<Toggle>().isOn ? "1" : "0";
-		for (int i = 0; i < 7; ++i)
+		for (int i = 0; i < CustomBGM.MUSIC_MAX; ++i)
 		{
 			GameObject toggleObject = null;
 			// Tracks with no toggle keep their stored value and are not overwritten.
