@@ -20,8 +20,8 @@ public class StageSelectCustomBGMRoot : MonoBehaviourBase
 		// メインチェック
 		string customBGMMainToggle = (string)customBGMLoadResult.data["CBGM_USE"];
 		// The save data stores flags as the strings "1" and "0".
-		bool flag = int.Parse(customBGMMainToggle) == 1 ? true : false;
-		base.transform.FindChild("MainToggle").GetComponent<Toggle>().isOn = flag;
+		bool isUseCustomBGM = int.Parse(customBGMMainToggle) == 1 ? true : false;
+		base.transform.FindChild("MainToggle").GetComponent<Toggle>().isOn = isUseCustomBGM;
 
 		// 個々のトグル
 		toggleRootTransform = base.transform.FindChild("MusicToggleRoot");
