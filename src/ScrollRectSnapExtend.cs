@@ -51,12 +51,10 @@ public class ScrollRectSnapExtend : ScrollRect {
 
     protected override void Start ()
     {
-        int v = 0;
         // Vertical index 0 is the top page, because normalized y = 1 is the top of a ScrollRect.
-        this.ChangeTargetPosFromVerticalIndex(v);
+        this.ChangeTargetPosFromVerticalIndex(0);
 
-        int h = 0;
-        this.ChangeTargetPosFromHorizontalIndex(h);
+        this.ChangeTargetPosFromHorizontalIndex(0);
 	}
 	
     void Update()
@@ -174,9 +172,7 @@ public class ScrollRectSnapExtend : ScrollRect {
         float targetPointH = horizontal && horizontalPageCnt > 0 ? hIndex * hPerPage : normalizedPosition.x;
         float targetPointV = vertical && verticalPageCnt > 0 ? vIndex * vPerPage : normalizedPosition.y;
 
-        Vector2 tmpSnapTargetPosition = new Vector2(targetPointH, targetPointV);
-
-        return tmpSnapTargetPosition;
+        return new Vector2(targetPointH, targetPointV);
     }
 
     public void ChangeTargetPosFromVerticalIndex(int index)
