@@ -158,13 +158,13 @@ public class StageSelectGoStageButton : ButtonBase
 
         // ゲーム開始上で未保管データを保存
         {
-            int data = sceneStrideData.StageNumber;
+            int useItemStageId = sceneStrideData.StageNumber;
             // Unlike the blocks above, this one only writes when the key already exists in the
             // User save.
             LoadResult loadResult = SaveData.LoadFileKey(SaveData.Type.User, "UserUseItemStageId");
             if (loadResult.type == LoadResult.Type.Succeeded)
             {
-                loadResult.data["UserUseItemStageId"] = data;
+                loadResult.data["UserUseItemStageId"] = useItemStageId;
                 SaveData.Save(loadResult);
             }
         }
