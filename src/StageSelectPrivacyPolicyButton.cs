@@ -14,47 +14,47 @@ public class StageSelectPrivacyPolicyButton : ButtonBase
 
     private void Show()
     {
-        StartCoroutine(UserTermsCoroutine());
+        StartCoroutine(PrivacyPolicyCoroutine());
     }
 
     /// <summary>
     /// Waits one frame before loading, then fetches the privacy policy text and shows it in a
     /// popup.
     /// </summary>
-    private IEnumerator UserTermsCoroutine()
+    private IEnumerator PrivacyPolicyCoroutine()
     {
         yield return null;
 
-        string userTermsStr = string.Empty;
+        string privacyPolicyStr = string.Empty;
         SingletonMonoBehaviour<LoadingIndicatorManager>.Instance.StartLoad();
         GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(true);
 
         // The callback clears the flag; the loop below waits for it so the loading filter stays up
         // until the reply.
-        bool isDuringKiyakuProcess = true;
-        bool isKiyakuResult = false;
+        bool isDuringPrivacyProcess = true;
+        bool isPrivacyResult = false;
         ABPeggleAPI.ABPeggleAPI_Contact.Privacy(
             this,
                 (ZENVARIA.ResponseData rd) =>
                 {
                     if (rd.IsSuccess())
                     {
-                        isKiyakuResult = true;
-                        userTermsStr += rd.Contents["text"].Get<string>();
+                        isPrivacyResult = true;
+                        privacyPolicyStr += rd.Contents["text"].Get<string>();
                     }
                     else
                     {
-                        isKiyakuResult = false;
+                        isPrivacyResult = false;
                         // The retry runs Show, which starts a fresh coroutine; this one still ends
                         // after the flag clears.
                         rd.OnFailedBasicPopup(Show);
                         Debug.LogError("Kiyaku:Error:" + rd.statusCode + ":" + rd.ErrorMessage);
                     }
-                    isDuringKiyakuProcess = false;
+                    isDuringPrivacyProcess = false;
                 }
         );
 
-        while (isDuringKiyakuProcess == true)
+        while (isDuringPrivacyProcess == true)
         {
             yield return null;
         }
@@ -63,13 +63,13 @@ public class StageSelectPrivacyPolicyButton : ButtonBase
         GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 
         // Nothing is shown on failure; the retry popup takes over.
-        if (isKiyakuResult == false)
+        if (isPrivacyResult == false)
         {
             Debug.Log("StartGameCoroutine()を終了しました");
             yield break;
         }
 
-        SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(userTermsStr);
+        SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(privacyPolicyStr);
 
     }
 }
