@@ -97,7 +97,7 @@ public class BulletManager : SingletonMonoBehaviour<BulletManager> {
   public GameObject CreateBulletGameObject(Vector3 createPos)
   {
 
-    GameObject bulletObj = (GameObject)Instantiate(bulletPrefab, createPos, bulletPrefab.transform.rotation);
+    GameObject bulletObj = Instantiate(bulletPrefab, createPos, bulletPrefab.transform.rotation);
     // Ball size is scaled by the character's volume, e.g. a volume of 1.5 makes a 1.5x ball.
     bulletObj.transform.localScale *= SingletonMonoBehaviour<SceneStrideDataManager>.Instance.Data.CharaData.volume;
     bulletObj.name = bulletPrefab.name;
@@ -112,7 +112,7 @@ public class BulletManager : SingletonMonoBehaviour<BulletManager> {
   /// <param name="bulletGameObject">対象のボール</param>
   public void AddFlame(GameObject bulletGameObject)
   {
-    GameObject gameObject = Instantiate(bulletFlamePrefab) as GameObject;
+    GameObject gameObject = Instantiate(bulletFlamePrefab);
     gameObject.transform.SetParent(bulletGameObject.transform);
         // The flame's world position is set from the ball's local position, not its world
         // position.

@@ -24,7 +24,7 @@ public class GhostBulletCoordinator : MonoBehaviourBase {
 	void Awake () {
 		ghostBulletList = new List<GameObject>();
 		for(int i = 0;i < ghostCreateCount;i++){
-			GameObject temp = (GameObject)Instantiate(ghostBulletPrefab);
+			GameObject temp = Instantiate(ghostBulletPrefab);
 			temp.transform.parent = ghostBulletParentGameObject.transform;
 			GhostBullet ghostBullet = UnityUtil.GetSafeComponent<GhostBullet>(temp);
 			// Offsets are i/25 of 1.5, so the markers start 0.06 apart: 0, 0.06, …, 1.44.
