@@ -112,12 +112,12 @@ public class BulletManager : SingletonMonoBehaviour<BulletManager> {
   /// <param name="bulletGameObject">対象のボール</param>
   public void AddFlame(GameObject bulletGameObject)
   {
-    GameObject gameObject = Instantiate(bulletFlamePrefab);
-    gameObject.transform.SetParent(bulletGameObject.transform);
+    GameObject flameGameObject = Instantiate(bulletFlamePrefab);
+    flameGameObject.transform.SetParent(bulletGameObject.transform);
         // The flame's world position is set from the ball's local position, not its world
         // position.
-        gameObject.transform.position = bulletGameObject.transform.localPosition;
-    gameObject.GetComponent<BulletFlame>().CreateFlameEffect(bulletFlameEffectPrefab);
+        flameGameObject.transform.position = bulletGameObject.transform.localPosition;
+    flameGameObject.GetComponent<BulletFlame>().CreateFlameEffect(bulletFlameEffectPrefab);
   }
 
   /// <summary>
