@@ -178,9 +178,9 @@ public class BulletShooterController : MonoBehaviourBase
     // becomes 10 degrees.
     if(min<disX && disX<max)
     {
-      float parent = (disX-min) / (max-min);
+      float ratio = (disX-min) / (max-min);
       
-      disX = Mathf.Lerp(min, 1.5f, parent); //とりあえずのMAX
+      disX = Mathf.Lerp(min, 1.5f, ratio); //とりあえずのMAX
     }
     else if(disX>max)
     {
@@ -234,10 +234,10 @@ public class BulletShooterController : MonoBehaviourBase
   private void CalcAddForceVector()
   {
     //現在の回転角度と強さに応じたベクトルを返す.
-    float rad = bulletShooterRootGameObject.transform.rotation.eulerAngles.z;
+    float deg = bulletShooterRootGameObject.transform.rotation.eulerAngles.z;
     // Angle 0 points straight down, e.g. 90 degrees gives (power, 0).
-    addForceVector.x = Mathf.Sin(rad*Mathf.PI/180f) * addForcePower;
-    addForceVector.y = -1f*Mathf.Cos(rad*Mathf.PI/180f) * addForcePower;
+    addForceVector.x = Mathf.Sin(deg*Mathf.PI/180f) * addForcePower;
+    addForceVector.y = -1f*Mathf.Cos(deg*Mathf.PI/180f) * addForcePower;
     
   }
   
