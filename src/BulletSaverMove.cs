@@ -110,10 +110,10 @@ public class BulletSaverMove : MonoBehaviourBase
         // because of the slowdown near the ends.
         ratio += dirSpeed * dirSpeedCorrection * Time.deltaTime;
 
-        var pos = Vector2.Lerp(rightEndPos, leftEndPos, ratio).x;
+        var posX = Vector2.Lerp(rightEndPos, leftEndPos, ratio).x;
         // A bob of ±0.15 around the starting y, with a period of 2π/3, about 2.1 seconds.
-        float dy = initPosY + 0.15f * Mathf.Sin(elapsedTime * 3);   //バーのY軸座標
-        transform.position = new Vector2(pos, dy);
+        float posY = initPosY + 0.15f * Mathf.Sin(elapsedTime * 3);   //バーのY軸座標
+        transform.position = new Vector2(posX, posY);
 
         elapsedTime += Time.deltaTime;
     }
