@@ -39,14 +39,14 @@ public class FanShaped {
 	}
 
 	private void CalcR() {
-		float wFarStep = Vector2.Distance (pos2, pos1);
+		float outerChord = Vector2.Distance (pos2, pos1);
 		r2 = Vector2.Distance (pos1, pos4);
 		Vector2 a = pos4 - pos1;
 
 		// This works out to -halfChord*|a|/a.x, so r is positive only when pos4 lies left of pos1
 		// and infinite when a.x is zero. Example: pos1 (1,0), pos2 (-1,0), pos4 (0,-1) give
 		// r≈1.414 and o=(0,-1).
-		r = wFarStep / 2 / Mathf.Cos (Mathf.Atan2 (a.y, a.x)) * (-1);
+		r = outerChord / 2 / Mathf.Cos (Mathf.Atan2 (a.y, a.x)) * (-1);
 
 		phi = Mathf.Atan2 (-1 * a.y, -1 * a.x);
 		o = new Vector2 (pos1.x - r * Mathf.Cos (phi), pos1.y - r * Mathf.Sin (phi));

@@ -35,24 +35,24 @@ public class LineColliderCreator : MonoBehaviourBase {
 		}
 	}
 	void UpdateEdgeCollider2DShape(){
-		List<Vector2> ListVector2 = new List<Vector2>();
+		List<Vector2> pointList = new List<Vector2>();
 
-		FanShaped f = new FanShaped();
+		FanShaped fanShaped = new FanShaped();
 		// The right-side corners are mirrored across x = 0, so the arc is always symmetric about
 		// the local y axis.
-		f.SetValue(rightTopPos,new Vector2(rightTopPos.x * -1,rightTopPos.y), new Vector2(rightBottomPos.x * -1,rightBottomPos.y),rightBottomPos);
+		fanShaped.SetValue(rightTopPos,new Vector2(rightTopPos.x * -1,rightTopPos.y), new Vector2(rightBottomPos.x * -1,rightBottomPos.y),rightBottomPos);
 		// detailLevel 10 gives 11 outer points, 11 inner points in reverse order, and a closing
 		// point: 23 in all. A detail level of 0 divides by zero.
 		for(int i = 0;i <= detailLevelEdgeCollider2D;i++){
-			ListVector2.Add(f.CalcOuterCircumferencePoint((float)i/detailLevelEdgeCollider2D));
+			pointList.Add(fanShaped.CalcOuterCircumferencePoint((float)i/detailLevelEdgeCollider2D));
 		}
 		for(int i = detailLevelEdgeCollider2D;i >= 0;i--){
-			ListVector2.Add(f.CalcInternalCircumferencePoint((float)i/detailLevelEdgeCollider2D));
+			pointList.Add(fanShaped.CalcInternalCircumferencePoint((float)i/detailLevelEdgeCollider2D));
 		}
 		// Going back to the first outer point (t = 0) closes the loop, since EdgeCollider2D does
 		// not close itself.
-		ListVector2.Add(rightTopPos);
-		edgeCollider.points = ListVector2.ToArray();
+		pointList.Add(rightTopPos);
+		edgeCollider.points = pointList.ToArray();
 
 		rightTopPosLast = rightTopPos;
 		rightBottomPosLast = rightBottomPos;
