@@ -24,15 +24,15 @@ public class GhostBulletCoordinator : MonoBehaviourBase {
 	void Awake () {
 		ghostBulletList = new List<GameObject>();
 		for(int i = 0;i < ghostCreateCount;i++){
-			GameObject temp = Instantiate(ghostBulletPrefab);
-			temp.transform.parent = ghostBulletParentGameObject.transform;
-			GhostBullet ghostBullet = UnityUtil.GetSafeComponent<GhostBullet>(temp);
+			GameObject ghostBulletObj = Instantiate(ghostBulletPrefab);
+			ghostBulletObj.transform.parent = ghostBulletParentGameObject.transform;
+			GhostBullet ghostBullet = UnityUtil.GetSafeComponent<GhostBullet>(ghostBulletObj);
 			// Offsets are i/25 of 1.5, so the markers start 0.06 apart: 0, 0.06, …, 1.44.
 			ghostBullet.TimeLine = Mathf.Lerp(0,ghostBullet.TIME_LIME_MAX,(float)i/(float)ghostCreateCount);
 			// Scales each marker by the selected character's volume, so the markers match the
 			// bullet's size.
-			temp.transform.localScale = temp.transform.localScale * SingletonMonoBehaviour<SceneStrideDataManager>.Instance.Data.CharaData.volume;
-			ghostBulletList.Add(temp);
+			ghostBulletObj.transform.localScale = ghostBulletObj.transform.localScale * SingletonMonoBehaviour<SceneStrideDataManager>.Instance.Data.CharaData.volume;
+			ghostBulletList.Add(ghostBulletObj);
 		}
 
 	}
@@ -42,12 +42,12 @@ public class GhostBulletCoordinator : MonoBehaviourBase {
 	// Update is called once per frame
 	void Update () {
 	}
-	public void SetEnableFlagToList(bool flag){
+	public void SetEnableFlagToList(bool enable){
 		foreach (GameObject go in ghostBulletList) {
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			// Pool objects without a SpriteRenderer are skipped instead of throwing an error.
 			if(sr != null){
-				sr.enabled = flag;
+				sr.enabled = enable;
 			}
 		}
 	}
