@@ -30,10 +30,10 @@ public class PartSlime : StageElementPartAbstract
 			
 			CircleCollider2D circleCollider2D = opponent.gameObject.GetComponent<CircleCollider2D>();
 			opponent.rigidbody.velocity = Vector2.zero;
-			float objMaxElement = (opponent.gameObject.transform.localScale.x + opponent.gameObject.transform.localScale.y) / 2;
+			float averageScale = (opponent.gameObject.transform.localScale.x + opponent.gameObject.transform.localScale.y) / 2;
 			
 			
-			float radius = objMaxElement * circleCollider2D.radius;
+			float radius = averageScale * circleCollider2D.radius;
 			
 			
 			// Same landing rule as the slime attribute: stop the bullet and place it one radius
