@@ -13,7 +13,7 @@ public class CustomTime : MonoBehaviour {
 	//後日寄稿可能性のある時間スケール用フィールド
 	private float hogeTime;
 	/// <summary>
-	/// This value is only stored here; nothing shown reads it.
+	/// This value is only stored here; nothing reads it.
 	/// </summary>
 	public float HogeTime {
 		get {

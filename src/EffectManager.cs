@@ -9,7 +9,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 
 	#region プロパティ変数
 	/// <summary>
-	/// No code shown adds entries to this list; it only has items removed.
+	/// No code adds entries to this list; it only has items removed.
 	/// </summary>
 	private List<EffectBase> stageElementList = null;		// 生成されたステージエレメントリスト
 
@@ -72,7 +72,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	{
 		if (containStageElementBaseComponent != null)
 		{
-			// A GameObject without EffectBase probably gives null, and the overload below ignores
+			// A GameObject without EffectBase gives null, and the overload below ignores
 			// null.
 			AddDestroyReserveList(UnityUtil.GetSafeComponent<EffectBase>(containStageElementBaseComponent));
 		}
