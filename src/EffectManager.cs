@@ -11,13 +11,13 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	/// <summary>
 	/// No code adds entries to this list; it only has items removed.
 	/// </summary>
-	private List<EffectBase> stageElementList = null;		// 生成されたステージエレメントリスト
+	private List<EffectBase> effectList = null;		// 生成されたエフェクトリスト
 
 	/// <summary>
 	/// Objects are not deactivated at once but held until Update, so callers iterating effects this
 	/// frame are not disturbed.
 	/// </summary>
-	private List<EffectBase> stageElementDestroyReserveList = null;			// 破壊するのは遅らせて最後に破壊する
+	private List<EffectBase> effectDestroyReserveList = null;			// 破壊するのは遅らせて最後に破壊する
 
 
 	//------
@@ -31,13 +31,13 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	
 	private void Init()
 	{
-		if(stageElementList == null)
+		if(effectList == null)
 		{
-			stageElementList = new List<EffectBase>();
+			effectList = new List<EffectBase>();
 		}
-		if(stageElementDestroyReserveList == null)
+		if(effectDestroyReserveList == null)
 		{
-			stageElementDestroyReserveList = new List<EffectBase>();
+			effectDestroyReserveList = new List<EffectBase>();
 		}
 	}
 
@@ -45,7 +45,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	void Update()
 	{
 		// 削除リストにたまったら削除処理実行
-		if (stageElementDestroyReserveList.Count > 0)
+		if (effectDestroyReserveList.Count > 0)
 		{
 			ExecuteDestroyReserveList();
 		}
@@ -60,21 +60,21 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	{
 		if (element != null)
 		{
-			stageElementDestroyReserveList.Add(element);
+			effectDestroyReserveList.Add(element);
 		}
 	}
 
 	/// <summary>
-	/// ステージエレメントゲームオブジェクトを遅延削除リストに追加
+	/// エフェクトゲームオブジェクトを遅延削除リストに追加
 	/// </summary>
-	/// <param name="containStageElementBaseComponent"></param>
-	public void AddDestroyReserveList(GameObject containStageElementBaseComponent)
+	/// <param name="containEffectBaseComponent"></param>
+	public void AddDestroyReserveList(GameObject containEffectBaseComponent)
 	{
-		if (containStageElementBaseComponent != null)
+		if (containEffectBaseComponent != null)
 		{
 			// A GameObject without EffectBase gives null, and the overload below ignores
 			// null.
-			AddDestroyReserveList(UnityUtil.GetSafeComponent<EffectBase>(containStageElementBaseComponent));
+			AddDestroyReserveList(UnityUtil.GetSafeComponent<EffectBase>(containEffectBaseComponent));
 		}
 	}
 
@@ -85,18 +85,18 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	{
 		// Deactivates rather than destroys; a DestroyGameObject effect would not destroy itself
 		// while inactive.
-		foreach (var element in stageElementDestroyReserveList)
+		foreach (var element in effectDestroyReserveList)
 		{
 			// A reserved element may have destroyed itself since.
 			if (element != null) element.gameObject.SetActive(false);
 		}
 
 		// リストから遅延破壊した配置物を削除
-		stageElementList.RemoveAll(IsContainedDestroyReserveList);
+		effectList.RemoveAll(IsContainedDestroyReserveList);
 
 		// Removes every entry, so the reserve list is always empty after each run, duplicates
 		// included.
-		stageElementDestroyReserveList.RemoveAll(IsContainedDestroyReserveList);
+		effectDestroyReserveList.RemoveAll(IsContainedDestroyReserveList);
 	}
 
 	/// <summary>
@@ -104,7 +104,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
 	/// </summary>
 	private bool IsContainedDestroyReserveList(EffectBase element)
 	{
-		return stageElementDestroyReserveList.Contains(element);
+		return effectDestroyReserveList.Contains(element);
 	}
 	
 
