@@ -19,10 +19,10 @@ public class StageElementAttributeSlime : StageElementAttributeAbstract
 			opponent.rigidbody.velocity = Vector2.zero;
 			// Averages the x and y scale to turn the collider radius into a world radius; this
 			// assumes the bullet is scaled evenly.
-			float objMaxElement = (opponent.gameObject.transform.localScale.x + opponent.gameObject.transform.localScale.y) / 2;
+			float averageScale = (opponent.gameObject.transform.localScale.x + opponent.gameObject.transform.localScale.y) / 2;
 			
 			
-			float radius = objMaxElement * circleCollider2D.radius;
+			float radius = averageScale * circleCollider2D.radius;
 
 
 			// Only the first contact point is used.
