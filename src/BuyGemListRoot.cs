@@ -52,7 +52,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 		}
 		if (string.IsNullOrEmpty(productId))
 		{
-			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("購入するアイテムが見つかりません。", PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("購入するアイテムが見つかりません。", PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		}
 		else
 		{
@@ -95,11 +95,11 @@ public class BuyGemListRoot : MonoBehaviourBase
 			string text2 = "あなたは、法定代理人（親権者または成年後見人等）に同意を得ていますか？";
 			// Answering No (not a minor or ward) records consent directly; answering Yes asks a
 			// second question about guardian consent, and only a Yes there records it.
-			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.YesNo, 0, new PopupWindowRoot.ButtonDelegateObject[]
+			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.YesNo, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[]
 			{
 				new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Yes, delegate
 				{
-					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text2, PopupWindowRoot.Type.YesNo, 0, new PopupWindowRoot.ButtonDelegateObject[]
+					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text2, PopupWindowRoot.Type.YesNo, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[]
 					{
 						new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Yes, delegate
 						{
@@ -131,7 +131,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 
 	private void ShowNotAllowed()
 	{
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("こちらのサービスはご利用できません。", PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("こちらのサービスはご利用できません。", PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		// Deactivating triggers OnDisable, which unsubscribes the billing events.
 		base.gameObject.SetActive(false);
 	}
@@ -207,7 +207,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 			text = baseText + " " + error;
 		}
 		Debug.Log("billingNotSupportedEvent: " + error);
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 		SingletonMonoBehaviour<LoadingIndicatorManager>.Instance.EndLoad();
 	}
@@ -274,7 +274,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 				};
 				SaveData.SaveBasic(data, SaveData.Type.PurchaseGooglePlay);
 				string text = "金のつちくれ購入処理の途中で中断したデータが見つかった為、処理を再開します。";
-				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[]
+				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[]
 				{
 					new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate
 					{
@@ -330,7 +330,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 	private void queryInventoryFailedEvent(string error)
 	{
 		Debug.Log("queryInventoryFailedEvent: " + error);
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("金のつちくれ購入リスト取得に失敗しました。", PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("金のつちくれ購入リスト取得に失敗しました。", PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 		SingletonMonoBehaviour<LoadingIndicatorManager>.Instance.EndLoad();
 	}
@@ -396,7 +396,7 @@ public class BuyGemListRoot : MonoBehaviourBase
 			string baseText = text;
 			text = baseText + "\r\n" + error + "\r\nresponse:" + response;
 		}
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(text, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 	}
 
@@ -447,14 +447,14 @@ public class BuyGemListRoot : MonoBehaviourBase
 					loadResult.data["PGP_Grant"] = "1";
 					SaveData.Save(loadResult);
 					InfoManager.Instance.SetUserBase(rd.Contents);
-					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("購入に成功しました。", PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("購入に成功しました。", PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 					GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 				}
 				else if (rd.statusCode == 800)
 				{
 					loadResult.data["PGP_Grant"] = "1";
 					SaveData.Save(loadResult);
-					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 					GameObject.Find("Canvas").transform.FindChild("LoadingFilterRoot").gameObject.SetActive(false);
 				}
 				else

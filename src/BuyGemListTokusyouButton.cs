@@ -57,7 +57,7 @@ public class BuyGemListTokusyouButton : ButtonBase
 		}
 		else
 		{
-			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(userTermsStr, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject[0]);
+			SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(userTermsStr, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject[0]);
 		}
 	}
 }

@@ -24,7 +24,7 @@ public class ContinueButton : ButtonSceneGameBase
     else{
 
       string message = "金のつちくれが足りません。 金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:" + InfoManager.Instance.UserInfo.GemSum;
-      SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, 0, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
+      SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
           GameObject canvas = GameObject.Find("Canvas");
           canvas.transform.FindChild("BuyGemListRoot").gameObject.SetActive(true);
       }));
@@ -64,9 +64,9 @@ public class ContinueButton : ButtonSceneGameBase
         // Status 800 means not enough gems. The player is offered the gem shop after dismissing
         // the server's message.
         if(rd.statusCode == 800){//  StatusCode：800(金のつちくれ不足エラー)
-          SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage, PopupWindowRoot.Type.Ok, 0, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
+          SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
               string message = "金のつちくれ購入画面を開きますか？ 金のつちくれ所持数:" + InfoManager.Instance.UserInfo.GemSum;
-              SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, 0, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
+              SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
                   GameObject canvas = GameObject.Find("Canvas");
                   canvas.transform.FindChild("BuyGemListRoot").gameObject.SetActive(true);
               }));

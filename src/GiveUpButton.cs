@@ -16,7 +16,7 @@ public class GiveUpButton : ButtonSceneGameBase
     SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(GameSound.GetAudioClipName(GameSound.SE.Decide), -1);
 
     string message = "このステージをあきらめて、ステージ選択へ戻ります。 このステージをあきらめた場合、これまでに使用したアイテムは戻ってきませんがよろしいですか？";
-    SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, 0, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, GoStageSelect));
+    SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.OkCancel, PopupWindowRoot.ATTR_BIT_DEFAULT, new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, GoStageSelect));
   }
 
   private void GoStageSelect()

@@ -69,7 +69,7 @@ public class OneMoreSameStageButton : ButtonSceneGameBase
                         if (rd.statusCode == 800) {
                             SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage,
                                 PopupWindowRoot.Type.Ok,
-                                0,
+                                PopupWindowRoot.ATTR_BIT_DEFAULT,
                                 new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
                                         // Hide the cover so the refill popups can be seen and
                                         // tapped.
@@ -78,7 +78,7 @@ public class OneMoreSameStageButton : ButtonSceneGameBase
                                         sentence += "\r\n金のつちくれ所持数:" + InfoManager.Instance.UserInfo.GemSum;
                                         SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(sentence,
                                             PopupWindowRoot.Type.YesNo,
-                                            0,
+                                            PopupWindowRoot.ATTR_BIT_DEFAULT,
                                             new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Yes, () => {
                                                 // This is only a local check of the gem balance;
                                                 // BuyItem can still be refused by the server.
@@ -95,7 +95,7 @@ public class OneMoreSameStageButton : ButtonSceneGameBase
                                                                 InfoManager.Instance.SetUserBase(rd2.Contents);
                                                                 SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("ハートを回復しました",
                                                                     PopupWindowRoot.Type.Ok,
-                                                                    0);
+                                                                    PopupWindowRoot.ATTR_BIT_DEFAULT);
                                                             } else {
                                                                 rd2.OnFailedBasicPopup(null);
                                                                 Debug.LogError("BuyItem:Error:"+rd2.statusCode+":"+rd2.ErrorMessage);
@@ -108,7 +108,7 @@ public class OneMoreSameStageButton : ButtonSceneGameBase
                                                         " 金のつちくれ所持数:" + InfoManager.Instance.UserInfo.GemSum;
                                                     SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(sentenceGemTukurekuro,
                                                         PopupWindowRoot.Type.OkCancel,
-                                                        0,
+                                                        PopupWindowRoot.ATTR_BIT_DEFAULT,
                                                         new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
                                                             // 金のつちくれ購入ポップアップを出す
                                                             GameObject.Find("Canvas").transform.FindChild("BuyGemListRoot").gameObject.SetActive(true);

@@ -34,7 +34,7 @@ public class RecoverPurchaseScene : MonoBehaviour
 		SingletonMonoBehaviour<LoadingIndicatorManager>.Instance.EndLoad();
 
 		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("課金処理中にゲームを終了した、もしくはサーバエラー等で正常に処理が完了しなかった為、再試行を行います。",
-			PopupWindowRoot.Type.Ok, 0,
+			PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT,
 			new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, RecoverPurchase));
 	}
 
@@ -84,7 +84,7 @@ public class RecoverPurchaseScene : MonoBehaviour
 
 		Debug.Log("billingNotSupportedEvent: " + error);
 
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, 0);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT);
 	}
 
 	private void GoogleIABQueryInventory()
@@ -203,7 +203,7 @@ public class RecoverPurchaseScene : MonoBehaviour
 					InfoManager.Instance.SetUserBase(rd.Contents);
 
 					SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("購入に成功しました。タイトルに戻ります。",
-						PopupWindowRoot.Type.Ok, 0,
+						PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT,
 						new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate() {
 							Application.LoadLevel("StartScene");
 						}));
@@ -218,7 +218,7 @@ public class RecoverPurchaseScene : MonoBehaviour
 						SaveData.Save(loadResult);
 
 						SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(rd.ErrorMessage + "タイトルに戻ります。",
-							PopupWindowRoot.Type.Ok, 0,
+							PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT,
 							new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate() {
 								Application.LoadLevel("StartScene");
 							}));

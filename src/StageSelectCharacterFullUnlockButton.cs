@@ -62,7 +62,7 @@ public class StageSelectCharacterFullUnlockButton : ButtonBase
 			if (!IsEnoughGem()) {
 				// Cancel only closes the popup; Ok opens the gem purchase list.
 				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("金のつちくれが足りません。 金のつちくれの購入画面を開きますか？",
-					PopupWindowRoot.Type.OkCancel, 0,
+					PopupWindowRoot.Type.OkCancel, PopupWindowRoot.ATTR_BIT_DEFAULT,
 					new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate {
 						GameObject.Find("Canvas").transform.FindChild("BuyGemListRoot").gameObject.SetActive(true);
 					}));
@@ -99,7 +99,7 @@ public class StageSelectCharacterFullUnlockButton : ButtonBase
 				pmessage += sceneStrideData.CharaData.name;
 				pmessage += "を使用出来るようにしました。";
 
-				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(pmessage, PopupWindowRoot.Type.Ok, 0,
+				SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(pmessage, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT,
 					new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, delegate {
 						GameObject.Find("Canvas").transform.FindChild("CharacterSelectRoot").GetComponent<StageSelectCharacterSelectRoot>().OnUnlockedCharacter();
 						GameObject.Find("Canvas").transform.FindChild("CharacterUnlockRoot").gameObject.SetActive(false);

@@ -29,6 +29,6 @@ public class StageSelectCreditButton : ButtonBase
 		message += "・Taira Komori's Japanese Free Sound Effects" + "\r\n";
 		message += "==================================================";
 
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, 0);
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show(message, PopupWindowRoot.Type.Ok, PopupWindowRoot.ATTR_BIT_DEFAULT);
 	}
 }

@@ -42,7 +42,7 @@ public class StageSelectScene : MonoBehaviour
 					PopupWindowManager.Instance.Show(
 						"日付が変わったのでタイトルに戻ります",
 						PopupWindowRoot.Type.Ok,
-						0,
+						PopupWindowRoot.ATTR_BIT_DEFAULT,
 						new PopupWindowRoot.ButtonDelegateObject(
 							PopupWindowRoot.ButtonType.Ok,
 							delegate ()

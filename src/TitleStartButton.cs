@@ -68,7 +68,7 @@ public class TitleStartButton : MonoBehaviour {
 		// Waits one frame so the popup opens after the maintenance callback has returned.
 		yield return null;
 		// プレイヤーが規約を承諾していない時は引き継ぎ確認画面へ遷移
-		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("他のアカウントを引き継いで始めますか？", PopupWindowRoot.Type.YesNo,0,
+		SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("他のアカウントを引き継いで始めますか？", PopupWindowRoot.Type.YesNo,PopupWindowRoot.ATTR_BIT_DEFAULT,
 			new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Yes, ()=>{
 
 				GameObject.Find("Canvas").transform.FindChild("ChangeSceneFilterRoot").gameObject.SetActive(true);

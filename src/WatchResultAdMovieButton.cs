@@ -112,7 +112,7 @@ public class WatchResultAdMovieButton : ButtonSceneGameBase
                     // 完了したらポップアップを出す
                     SingletonMonoBehaviour<PopupWindowManager>.Instance.Show("金のつちくれを1個獲得しました。",
                         PopupWindowRoot.Type.Ok,
-                        0,
+                        PopupWindowRoot.ATTR_BIT_DEFAULT,
                         new PopupWindowRoot.ButtonDelegateObject(PopupWindowRoot.ButtonType.Ok, () => {
                             // The cover is removed, and this button hidden, only after the player
                             // taps OK, so the reward cannot be requested twice.

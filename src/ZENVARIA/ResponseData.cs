@@ -172,7 +172,7 @@ namespace ZENVARIA{
 					PopupWindowManager.Instance.Show (
 						ErrorMessage, // ここは表示するだけ
 						PopupWindowRoot.Type.Ok,
-						0,
+						PopupWindowRoot.ATTR_BIT_DEFAULT,
 						// はいボタン
 						new PopupWindowRoot.ButtonDelegateObject(
 							PopupWindowRoot.ButtonType.Ok, 
@@ -187,7 +187,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -199,7 +199,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0
+					PopupWindowRoot.ATTR_BIT_DEFAULT
 					);
 				
 			}else if (statusCode == 880) {
@@ -207,7 +207,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -222,7 +222,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage,	// ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -242,7 +242,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -255,7 +255,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -268,7 +268,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -281,7 +281,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage, // ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
@@ -310,7 +310,7 @@ namespace ZENVARIA{
 					PopupWindowManager.Instance.Show (
 						errorMessage, // ここは表示するだけ
 						PopupWindowRoot.Type.Ok,
-						0,
+						PopupWindowRoot.ATTR_BIT_DEFAULT,
 						// はいボタン
 						new PopupWindowRoot.ButtonDelegateObject(
 							PopupWindowRoot.ButtonType.Ok, 
@@ -341,7 +341,7 @@ namespace ZENVARIA{
 					PopupWindowManager.Instance.Show (
 						errorMessage, // ここは表示するだけ
 						PopupWindowRoot.Type.Ok,
-						0,
+						PopupWindowRoot.ATTR_BIT_DEFAULT,
 						// はいボタン
 						new PopupWindowRoot.ButtonDelegateObject(
 							PopupWindowRoot.ButtonType.Ok, 
@@ -357,7 +357,7 @@ namespace ZENVARIA{
 				PopupWindowManager.Instance.Show (
 					ErrorMessage,	// ここは表示するだけ
 					PopupWindowRoot.Type.Ok,
-					0,
+					PopupWindowRoot.ATTR_BIT_DEFAULT,
 					// はいボタン
 					new PopupWindowRoot.ButtonDelegateObject(
 						PopupWindowRoot.ButtonType.Ok, 
